@@ -13,14 +13,13 @@ public class DelayedPickupDestroy : MonoBehaviour
 	
 	private void OnEnable()
 	{
-		StartCoroutine(FreePickup());
+		StartCoroutine("FreePickup");
 	}
 	
 	public void OverrideDelay( float newDelay )
 	{
 		if (_coroutineRunning)
 		{
-			// StopCoroutine by name does not stop a routine started from an IEnumerator.
 			StopCoroutine("FreePickup");
 			_coroutineRunning = false;
 			

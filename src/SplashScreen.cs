@@ -73,7 +73,8 @@ public class SplashScreen : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		Instance = null;
+		if (Instance == this)
+			Instance = null;
 	}
 	
 	public void DestroySplashScreen()
