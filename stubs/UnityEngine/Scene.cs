@@ -11,9 +11,6 @@ namespace UnityEngine
 		static readonly HashSet<GameObject> _live = new HashSet<GameObject>();
 		static readonly List<KeyValuePair<Object, double>> _pendingDestroy = new List<KeyValuePair<Object, double>>();
 
-		// Steps that later parts of the engine stand-in hook into the frame (physics).
-		internal static event Action AfterFixedUpdate;
-
 		public static void Register(GameObject go)
 		{
 			if (_live.Add(go)) _objects.Add(go);
@@ -172,8 +169,13 @@ namespace UnityEngine
 				Messages.Invoke(mb, "Start", null);
 			}
 			Call("FixedUpdate", true);
-			if (AfterFixedUpdate != null) AfterFixedUpdate();
+			Physics.Simulate();
 			Call("Update", true);
+			foreach (GameObject go in Objects())
+			{
+				if (!go.activeInHierarchy) continue;
+				foreach (Animator a in go.GetComponents<Animator>()) a.Advance(Time.deltaTime);
+			}
 			foreach (GameObject go in Objects())
 			{
 				if (!go.activeInHierarchy) continue;
