@@ -175,6 +175,7 @@ namespace UnityEngine
 			{
 				if (!go.activeInHierarchy) continue;
 				foreach (Animator a in go.GetComponents<Animator>()) a.Advance(Time.deltaTime);
+				foreach (Animation a in go.GetComponents<Animation>()) a.Advance(Time.deltaTime);
 			}
 			foreach (GameObject go in Objects())
 			{
