@@ -32,6 +32,19 @@ public abstract class EngineTest
 		return script;
 	}
 
+	/// <summary>
+	/// Starts the game as the start program does: the start scene, with saves in a folder of the
+	/// test's own.
+	/// </summary>
+	protected string Boot(string saveFolder = null)
+	{
+		saveFolder = saveFolder ?? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+		Host.SetSaveFolder(saveFolder);
+		UnityEngine.Object.Instantiate(Resources.Load("Scenes/Start"));
+		Host.Step();
+		return saveFolder;
+	}
+
 	protected static bool Logged(LogType type, string part)
 	{
 		return Host.Logs.Exists(l => l.Key == type && l.Value.Contains(part));

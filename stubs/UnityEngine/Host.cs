@@ -11,11 +11,14 @@ namespace UnityEngine
 
 		internal static readonly List<KeyValuePair<Rect, Texture>> _draws = new List<KeyValuePair<Rect, Texture>>();
 		internal static readonly List<KeyValuePair<LogType, string>> _logs = new List<KeyValuePair<LogType, string>>();
+		internal static readonly List<string> _sounds = new List<string>();
 
 		/// <summary>What the last frame's OnGUI calls drew, in order.</summary>
 		public static List<KeyValuePair<Rect, Texture>> Draws { get { return _draws; } }
 		/// <summary>Everything logged since the last reset.</summary>
 		public static List<KeyValuePair<LogType, string>> Logs { get { return _logs; } }
+		/// <summary>The names of the audio clips played since the last reset, in order.</summary>
+		public static List<string> SoundsPlayed { get { return _sounds; } }
 		/// <summary>Whether logs are echoed to standard error.</summary>
 		public static bool EchoLogs = true;
 
@@ -42,6 +45,7 @@ namespace UnityEngine
 			Time.Reset();
 			_draws.Clear();
 			_logs.Clear();
+			_sounds.Clear();
 			Input._anyKey = false;
 			Screen.width = 1024;
 			Screen.height = 768;

@@ -1,0 +1,135 @@
+using DeepThought;
+using GlobalDefines;
+using UnityEngine;
+
+/// <summary>
+/// The game's shared state: the mission being played, the player's progress as the menus show it,
+/// and the rank progress of bonus levels.
+/// </summary>
+public static class GlobalInGameData
+{
+	#region Game data
+	private static GameDataFacade _gameDataFacade = null;
+	private static MISSION _currentMission = MISSION.CORUSCANT_1;
+	private static PLANET _currentPlanet = PLANET.CORUSCANT;
+	private static bool _hasPlayedAMission = false;
+	private static bool _hasUnlockedBonusMissions = false;
+	private static Value _continueMission = new Value(null, "0");
+
+	public static GameDataFacade _pGameDataFacade
+	{
+		get { return _gameDataFacade; }
+		set { _gameDataFacade = value; }
+	}
+
+	public static MISSION _pCurrentMission
+	{
+		get { return _currentMission; }
+		set { _currentMission = value; }
+	}
+
+	public static PLANET _pCurrentPlanet
+	{
+		get { return _currentPlanet; }
+		set { _currentPlanet = value; }
+	}
+
+	public static bool _pHasPlayedAMission
+	{
+		get { return _hasPlayedAMission; }
+		set { _hasPlayedAMission = value; }
+	}
+
+	public static bool _pHasUnlockedBonusMissions
+	{
+		get { return _hasUnlockedBonusMissions; }
+		set { _hasUnlockedBonusMissions = value; }
+	}
+
+	/// <summary>
+	/// The mission Continue starts: the saved last mission of the player's side.
+	/// </summary>
+	public static int _pContinueMission
+	{
+		get
+		{
+			if (_gameDataFacade != null && !_gameDataFacade.ManageGameData(false, ContinueParam(), ref _continueMission))
+			{
+				return (int)MISSION.CORUSCANT_1;
+			}
+			return (int)_continueMission.getNumber();
+		}
+		set
+		{
+			_continueMission.setNumber(value);
+			if (_gameDataFacade != null)
+			{
+				_gameDataFacade.ManageGameData(true, ContinueParam(), ref _continueMission);
+			}
+		}
+	}
+
+	private static GameDataFacade.DATA_PARAM ContinueParam()
+	{
+		return ActorAllegiance._pPlayerAllegiance == ALLEGIANCE.JEDI ? GameDataFacade.DATA_PARAM.PLAYER_JEDI_LAST_LVL_ID : GameDataFacade.DATA_PARAM.PLAYER_SITH_LAST_LVL_ID;
+	}
+	#endregion
+
+	#region Rank
+	private static int _rankPlayerCurrent = 1;
+	private static int _rankEnemiesKilled = 0;
+	private static int _rankEnemiesToKill = 10;
+
+	public static int _pRankPlayerCurrent
+	{
+		get { return _rankPlayerCurrent; }
+		set { _rankPlayerCurrent = value; }
+	}
+
+	public static int _pRankEnemiesKilled
+	{
+		get { return _rankEnemiesKilled; }
+		set { _rankEnemiesKilled = value; }
+	}
+
+	public static int _pRankEnemiesToKill
+	{
+		get { return _rankEnemiesToKill; }
+		set { _rankEnemiesToKill = value; }
+	}
+
+	/// <summary>
+	/// The rank monitor of the level being played; only bonus levels have one.
+	/// </summary>
+	public static RankMonitor _pRankMonitor
+	{
+		get
+		{
+			GameObject monitor = GameObject.Find(GameDefines._cNameRankMonitor);
+			return monitor != null ? monitor.GetComponent<RankMonitor>() : null;
+		}
+	}
+
+	public static bool _pIsMonitoringRank
+	{
+		get { return _pRankMonitor != null; }
+	}
+	#endregion
+
+	/// <summary>
+	/// Plays the menu music unless it is already playing.
+	/// </summary>
+	public static void restartMenuMusic()
+	{
+		SoundManager sound = SoundManager.Instance;
+		if (sound == null)
+		{
+			return;
+		}
+		if (sound.CurrentMusicPlaying && sound.CurrentMusic == sound.menuMusic)
+		{
+			return;
+		}
+		sound.PlayMusic(sound.menuMusic);
+	}
+}
