@@ -75,6 +75,90 @@ public static class GlobalInGameData
 	}
 	#endregion
 
+	#region Menus
+	private static string _levelToLoad = string.Empty;
+	private static bool _hudShown = false;
+	private static bool _buildScreenActive = false;
+	private static bool _useLegoId = false;
+	private static string _movieUrl = "Movies/";
+	private static bool _newRankThisMission = false;
+	private static int _achiPopupIcon = 0;
+	private static string _achiPopupTitle = string.Empty;
+	private static string _achiPopupDesc = string.Empty;
+
+	/// <summary>
+	/// The planet the menus show, as an index: the current planet.
+	/// </summary>
+	public static int _pCurrentPlanetIndex
+	{
+		get { return (int)_currentPlanet; }
+		set { _currentPlanet = (PLANET)value; }
+	}
+
+	public static string _pLevelToLoad
+	{
+		get { return _levelToLoad; }
+		set { _levelToLoad = value; }
+	}
+
+	public static bool _pHudShown
+	{
+		get { return _hudShown; }
+		set { _hudShown = value; }
+	}
+
+	public static bool _pBuildScreenActive
+	{
+		get { return _buildScreenActive; }
+		set { _buildScreenActive = value; }
+	}
+
+	/// <summary>
+	/// Whether the menus offer signing in to the player's account.
+	/// </summary>
+	public static bool _pUseLegoId
+	{
+		get { return _useLegoId; }
+		set { _useLegoId = value; }
+	}
+
+	/// <summary>
+	/// The folder the movies are streamed from.
+	/// </summary>
+	public static string _pMovieUrl
+	{
+		get { return _movieUrl; }
+		set { _movieUrl = value; }
+	}
+
+	public static bool _pNewRankThisMission
+	{
+		get { return _newRankThisMission; }
+		set { _newRankThisMission = value; }
+	}
+
+	/// <summary>
+	/// The achievement the details screen shows: its icon (an ACHI_ICON), title and description.
+	/// </summary>
+	public static int _pAchiPopupIcon
+	{
+		get { return _achiPopupIcon; }
+		set { _achiPopupIcon = value; }
+	}
+
+	public static string _pAchiPopupTitle
+	{
+		get { return _achiPopupTitle; }
+		set { _achiPopupTitle = value; }
+	}
+
+	public static string _pAchiPopupDesc
+	{
+		get { return _achiPopupDesc; }
+		set { _achiPopupDesc = value; }
+	}
+	#endregion
+
 	#region Rank
 	private static int _rankPlayerCurrent = 1;
 	private static int _rankEnemiesKilled = 0;

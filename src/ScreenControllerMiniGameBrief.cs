@@ -8,9 +8,9 @@ public class ScreenControllerMiniGameBrief : ScreenController
     private GUIObject _xpBar;
     private GUIObject _currentRankBorder;
     private GUIObject _killsLbl;
-    public GUIEd_Object[] _rankIcons_Ed = new GUIEd_Object[GlobalDefines.GameDefines._cNumberOfRankIcons];
+    public GUIEd_Object[] _rankIcons_Ed = new GUIEd_Object[GlobalDefines.GameDefines._cRankMax];
     private GUIObject[] _rankIcons;
-    public GUIEd_Object[] _rankTints_Ed = new GUIEd_Object[GlobalDefines.GameDefines._cNumberOfRankIcons];
+    public GUIEd_Object[] _rankTints_Ed = new GUIEd_Object[GlobalDefines.GameDefines._cRankMax];
     private GUIObject[] _rankTints;
     /// <summary>
     /// Bar width per rank, as a fraction of the screen. Index 8 is the full bar used at the top
@@ -94,7 +94,7 @@ public class ScreenControllerMiniGameBrief : ScreenController
 
 
         float scale = _xpBarWidths[8];
-        if (GlobalInGameData._pRankPlayerCurrent != GlobalDefines.GameDefines._cNumberOfRankIcons)
+        if (GlobalInGameData._pRankPlayerCurrent != GlobalDefines.GameDefines._cRankMax)
         {
             float percent = 0.0f;
             // When either count is zero the bar stays at the start of the current rank, which also

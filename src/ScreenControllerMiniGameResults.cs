@@ -8,9 +8,9 @@ public class ScreenControllerMiniGameResults : ScreenController
     private GUIObject _currentRankBorder;
     private GUIObject _rankTitleLbl;
     private GUIObject _rankLbl;
-    public GUIEd_Object[] _rankIcons_Ed = new GUIEd_Object[GlobalDefines.GameDefines._cNumberOfRankIcons];
+    public GUIEd_Object[] _rankIcons_Ed = new GUIEd_Object[GlobalDefines.GameDefines._cRankMax];
     private GUIObject[] _rankIcons;
-    public GUIEd_Object[] _rankTints_Ed = new GUIEd_Object[GlobalDefines.GameDefines._cNumberOfRankIcons];
+    public GUIEd_Object[] _rankTints_Ed = new GUIEd_Object[GlobalDefines.GameDefines._cRankMax];
     private GUIObject[] _rankTints;
     public GUIEd_Object flowButtonsNormal;
     public GUIEd_Object flowButtonsDuringGameplay;
@@ -60,15 +60,15 @@ public class ScreenControllerMiniGameResults : ScreenController
 
         if (_rankLbl != null)
         {
-            // Rank is clamped to 1.._cNumberOfRankIcons here, but only when _rankLbl exists;
+            // Rank is clamped to 1.._cRankMax here, but only when _rankLbl exists;
             // without it the lookups below use the unclamped rank.
             if (GlobalInGameData._pRankPlayerCurrent <= 0)
             {
                 GlobalInGameData._pRankPlayerCurrent = 1;
             }
-            else if (GlobalInGameData._pRankPlayerCurrent > GlobalDefines.GameDefines._cNumberOfRankIcons)
+            else if (GlobalInGameData._pRankPlayerCurrent > GlobalDefines.GameDefines._cRankMax)
             {
-                GlobalInGameData._pRankPlayerCurrent = GlobalDefines.GameDefines._cNumberOfRankIcons;
+                GlobalInGameData._pRankPlayerCurrent = GlobalDefines.GameDefines._cRankMax;
             }
 
             _rankLbl.guiText = GlobalDefines.GameDefines._cRankTextIdNames[GlobalInGameData._pRankPlayerCurrent - 1];
@@ -116,7 +116,7 @@ public class ScreenControllerMiniGameResults : ScreenController
 
         float scale = _xpBarWidths[8];
         // At the top rank the bar stays at full width, index 8, and currentx + 1 is never read.
-        if (GlobalInGameData._pRankPlayerCurrent != GlobalDefines.GameDefines._cNumberOfRankIcons)
+        if (GlobalInGameData._pRankPlayerCurrent != GlobalDefines.GameDefines._cRankMax)
         {
             float percent = 0.0f;
             if (GlobalInGameData._pRankEnemiesKilled != 0 && GlobalInGameData._pRankEnemiesToKill != 0)

@@ -4,7 +4,7 @@
 //   key            any key
 //   wait SECONDS   lets the game run
 //   quit           ends the program
-// After each command it prints the current location and what the screen shows. The first argument,
+// A click or a key is followed by 0.2 s of frames. After each command it prints the current location and what the screen shows. The first argument,
 // if given, is the folder for saved files (else ./saves); --logs echoes the game's log to stderr.
 using System;
 using System.Collections.Generic;
@@ -43,11 +43,11 @@ public static class Program
 					{
 						Console.WriteLine("(nothing to click called " + (words.Length < 2 ? "" : words[1]) + ")");
 					}
-					Host.Step();
+					Host.Run(0.2f);
 					break;
 				case "key":
 					Host.PressAnyKey();
-					Host.Step();
+					Host.Run(0.2f);
 					break;
 				case "wait":
 					if (words.Length < 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))

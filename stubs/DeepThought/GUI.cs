@@ -70,6 +70,16 @@ public class GUILayoutFacade : Facade
 		return null;
 	}
 
+	static bool Clickable(GUIEd_Object element)
+	{
+		if (string.IsNullOrEmpty(element.handler)) return false;
+		for (GUIEd_Object e = element; e != null; e = e.parent)
+		{
+			if (!e.isInteractive || !e.gameObject.activeInHierarchy) return false;
+		}
+		return true;
+	}
+
 	/// <summary>
 	/// Host: a click on an element of the current screen. When it and its parents are active and
 	/// interactive, the screen gets OnButtonPress, OnButtonRelease and the element's handler.
@@ -77,18 +87,11 @@ public class GUILayoutFacade : Facade
 	public bool Click(string elementName)
 	{
 		GUIEd_Object element = Find(elementName);
-		for (GUIEd_Object e = element; e != null; e = e.parent)
-		{
-			if (!e.isInteractive || !e.gameObject.activeInHierarchy) return false;
-		}
-		if (element == null) return false;
+		if (element == null || !Clickable(element)) return false;
 		GameObject screen = _shown;
 		screen.SendMessage("OnButtonPress", SendMessageOptions.DontRequireReceiver);
 		screen.SendMessage("OnButtonRelease", SendMessageOptions.DontRequireReceiver);
-		if (!string.IsNullOrEmpty(element.handler))
-		{
-			screen.SendMessage(element.handler, element, SendMessageOptions.DontRequireReceiver);
-		}
+		screen.SendMessage(element.handler, element, SendMessageOptions.DontRequireReceiver);
 		return true;
 	}
 
@@ -99,7 +102,7 @@ public class GUILayoutFacade : Facade
 		if (_shown == null) return shown;
 		foreach (GUIEd_Object e in _shown.GetComponentsInChildren<GUIEd_Object>())
 		{
-			string name = e.gameObject.name + (!string.IsNullOrEmpty(e.handler) && e.isInteractive ? " [button]" : "");
+			string name = e.gameObject.name + (Clickable(e) ? " [button]" : "");
 			shown.Add(new KeyValuePair<string, string>(name, e.ShownText()));
 		}
 		return shown;

@@ -78,6 +78,11 @@ namespace UnityEngine
 		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static int targetFrameRate { get; set; }
+		/// <summary>Calls a function of the page hosting the player; there is none here, so it is logged.</summary>
+		public static void ExternalCall(string functionName, params object[] args)
+		{
+			Debug.Log("Application.ExternalCall - " + functionName + "(" + string.Join(", ", args) + ")");
+		}
 		public static string persistentDataPath { get; internal set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-saves");
 	}
 
