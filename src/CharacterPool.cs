@@ -41,9 +41,9 @@ public class CharacterPool
 	{
 		// One list for every enum value from _501ST_CLONE up to the count, so indexing by a valid
 		// type never misses.
-		_characters = new Dictionary< GlobalDefines.CHARACTER, List<CharacterData> >( (int)GlobalDefines.CHARACTER.NUM_OF_CHARACTERS );	
+		_characters = new Dictionary< GlobalDefines.CHARACTER, List<CharacterData> >( (int)GlobalDefines.CHARACTER.NUM_CHARACTERS );	
 		
-		for( GlobalDefines.CHARACTER i = GlobalDefines.CHARACTER._501ST_CLONE; i < GlobalDefines.CHARACTER.NUM_OF_CHARACTERS; ++i )
+		for( GlobalDefines.CHARACTER i = GlobalDefines.CHARACTER._501ST_CLONE; i < GlobalDefines.CHARACTER.NUM_CHARACTERS; ++i )
 		{
 			List<CharacterData> l = new List<CharacterData>();
 			

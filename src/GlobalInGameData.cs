@@ -132,4 +132,27 @@ public static class GlobalInGameData
 		}
 		sound.PlayMusic(sound.menuMusic);
 	}
+
+	#region Level
+	private static bool _isInLevel = false;
+	private static GameCamera _activeCamera = null;
+
+	/// <summary>
+	/// Set while a level is being played; spawners spawn only then.
+	/// </summary>
+	public static bool _pIsInLevel
+	{
+		get { return _isInLevel; }
+		set { _isInLevel = value; }
+	}
+
+	/// <summary>
+	/// The level's camera, which sets itself here when it wakes.
+	/// </summary>
+	public static GameCamera _pActiveCamera
+	{
+		get { return _activeCamera; }
+		set { _activeCamera = value; }
+	}
+	#endregion
 }
