@@ -181,6 +181,7 @@ public class BuildPoint : MonoBehaviour
 	void Start()
 	{
 		_hasBeenShownOnScreen = false;
+		_boundsCenter = transform.position;
 		if (GlobalInGameData._pActiveCamera != null)
 		{
 			// Starts as seen if already in view, so no checkpoint notice is sent for it.

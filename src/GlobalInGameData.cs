@@ -239,4 +239,52 @@ public static class GlobalInGameData
 		set { _activeCamera = value; }
 	}
 	#endregion
+
+	#region Build points
+	private static BuildPoint _currentBuildPoint = null;
+	private static bool _inBuildPoint = false;
+	private static float _levelStartTime = 0.0f;
+	private static int _currency = 0;
+
+	/// <summary>
+	/// The build point whose build screen is open.
+	/// </summary>
+	public static BuildPoint _pCurrentBuildPoint
+	{
+		get { return _currentBuildPoint; }
+		set { _currentBuildPoint = value; }
+	}
+
+	public static bool _pInBuildPoint
+	{
+		get { return _inBuildPoint; }
+		set { _inBuildPoint = value; }
+	}
+
+	/// <summary>
+	/// Time.time when the level started.
+	/// </summary>
+	public static float _pLevelStartTime
+	{
+		get { return _levelStartTime; }
+		set { _levelStartTime = value; }
+	}
+
+	/// <summary>
+	/// The studs the player has to spend.
+	/// </summary>
+	public static int _pCurrency
+	{
+		get { return _currency; }
+		set { _currency = value; }
+	}
+
+	/// <summary>
+	/// The player's rank for a unit group: the rank of the player's progress, 1 to _cRankMax.
+	/// </summary>
+	public static int GetRankForGroup(GROUP group)
+	{
+		return Mathf.Clamp(_rankPlayerCurrent, 1, GameDefines._cRankMax);
+	}
+	#endregion
 }
