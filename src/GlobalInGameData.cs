@@ -287,4 +287,78 @@ public static class GlobalInGameData
 		return Mathf.Clamp(_rankPlayerCurrent, 1, GameDefines._cRankMax);
 	}
 	#endregion
+
+	#region Level progress
+	private static bool _canMove = false;
+	private static bool _thisMissionStar1 = false;
+	private static bool _thisMissionStar2 = false;
+	private static bool _thisMissionStar3 = false;
+	private static int _hostagesSavedThisMission = 0;
+	private static bool _justUnlockedNewPlanet = false;
+	private static bool _hasNewAchievments = false;
+	private static bool _hasUnlockedAchievement = false;
+
+	/// <summary>
+	/// Whether the player's squad may be moved.
+	/// </summary>
+	public static bool _pCanMove
+	{
+		get { return _canMove; }
+		set { _canMove = value; }
+	}
+
+	/// <summary>
+	/// The stars earned in the mission being played.
+	/// </summary>
+	public static bool _pThisMissionStar1
+	{
+		get { return _thisMissionStar1; }
+		set { _thisMissionStar1 = value; }
+	}
+
+	public static bool _pThisMissionStar2
+	{
+		get { return _thisMissionStar2; }
+		set { _thisMissionStar2 = value; }
+	}
+
+	public static bool _pThisMissionStar3
+	{
+		get { return _thisMissionStar3; }
+		set { _thisMissionStar3 = value; }
+	}
+
+	public static int _pHostagesSavedThisMission
+	{
+		get { return _hostagesSavedThisMission; }
+		set { _hostagesSavedThisMission = value; }
+	}
+
+	/// <summary>
+	/// Set when the mission just finished unlocked the next planet.
+	/// </summary>
+	public static bool _pJustUnlockedNewPlanet
+	{
+		get { return _justUnlockedNewPlanet; }
+		set { _justUnlockedNewPlanet = value; }
+	}
+
+	/// <summary>
+	/// Set when an achievement was earned during the mission.
+	/// </summary>
+	public static bool _pHasNewAchievments
+	{
+		get { return _hasNewAchievments; }
+		set { _hasNewAchievments = value; }
+	}
+
+	/// <summary>
+	/// Whether the last finished mission unlocked an achievement.
+	/// </summary>
+	public static bool _pHasUnlockedAchievement
+	{
+		get { return _hasUnlockedAchievement; }
+		set { _hasUnlockedAchievement = value; }
+	}
+	#endregion
 }

@@ -84,6 +84,17 @@ public class ScreenControllerHud : ScreenController
 		return _tutorialBox_Ed.gameObject.activeSelf && _tutorialBox_Ed.OnGetAnimPlaying();
 	}
 
+	/// <summary>
+	/// A tap on the box moves the prompts on.
+	/// </summary>
+	public void OnTutorialBoxPressed()
+	{
+		if (TutorialSystem.Instance != null)
+		{
+			TutorialSystem.Instance.OnTutorialBoxTouch();
+		}
+	}
+
 	public void HideAchievementBox()
 	{
 		_achievementBox_Ed.SetActive(false);

@@ -36,6 +36,7 @@ public class ScriptCoreController : MonoBehaviour
     {
 		GlobalInGameData._pCanMove = true;
 		GlobalInGameData._pIsInLevel = true;
+		GlobalInGameData._pLevelStartTime = Time.time;
 		SoundManager.Instance.StartMissionMusic(); //The music will vary on the current mission
 		
 		CheckpointMonitor._pInstance.ClearCheckpointList();
@@ -109,7 +110,7 @@ public class ScriptCoreController : MonoBehaviour
 			}
 			
 			// Check if new missions have been unlocked
-			if (newStars > 0 && GlobalInGameData._pCurrentMission < GlobalDefines.MISSION.NUM_OF_MISSIONS)
+			if (newStars > 0 && GlobalInGameData._pCurrentMission < GlobalDefines.MISSION.NUM_MISSIONS)
 			{
 				// No unlock or continue-mission change is made for this mission, but bonus levels
 				// and saves still run.

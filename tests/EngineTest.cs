@@ -1,5 +1,6 @@
 using System;
 using DeepThought;
+using GlobalDefines;
 using UnityEngine;
 using Xunit;
 
@@ -37,9 +38,12 @@ public abstract class EngineTest
 	/// Starts the game as the start program does: the start scene, with saves in a folder of the
 	/// test's own.
 	/// </summary>
+	protected string _saves;
+
 	protected string Boot(string saveFolder = null)
 	{
 		saveFolder = saveFolder ?? System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
+		_saves = saveFolder;
 		Host.SetSaveFolder(saveFolder);
 		UnityEngine.Object.Instantiate(Resources.Load("Scenes/Start"));
 		Host.Step();
@@ -81,6 +85,20 @@ public abstract class EngineTest
 	protected static string Text(string name)
 	{
 		return Element(name).ShownText();
+	}
+
+	protected static void SetLevel(GameDataFacade.DATA_PARAM param, MISSION mission, float number)
+	{
+		Value value = new Value(null, string.Empty);
+		value.setNumber(number);
+		GlobalInGameData._pGameDataFacade.ManageLevelData(true, param, ref value, mission);
+	}
+
+	protected static float GetLevel(GameDataFacade.DATA_PARAM param, MISSION mission)
+	{
+		Value value = new Value(null, "-1");
+		GlobalInGameData._pGameDataFacade.ManageLevelData(false, param, ref value, mission);
+		return value.getNumber();
 	}
 
 	protected static bool Logged(LogType type, string part)

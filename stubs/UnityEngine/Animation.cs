@@ -1,5 +1,6 @@
 // Stand-in for the game engine's legacy Animation component: one clip of a set length that plays
-// once at a speed; nothing is animated, only its time is kept.
+// once at a speed; nothing is animated, only its time is kept. Only GUI elements carry one here, and
+// the GUI's animations run on real time, as the GUI does while the game is frozen.
 namespace UnityEngine
 {
 	public class Animation : Behaviour

@@ -175,7 +175,7 @@ namespace UnityEngine
 			{
 				if (!go.activeInHierarchy) continue;
 				foreach (Animator a in go.GetComponents<Animator>()) a.Advance(Time.deltaTime);
-				foreach (Animation a in go.GetComponents<Animation>()) a.Advance(Time.deltaTime);
+				foreach (Animation a in go.GetComponents<Animation>()) a.Advance(Host.FrameTime);
 				foreach (AudioSource a in go.GetComponents<AudioSource>()) a.Advance(Host.FrameTime);
 			}
 			foreach (GameObject go in Objects())
