@@ -195,5 +195,20 @@ public class Actor : MonoBehaviour
 			_health = _character.maxHealth;
 	}
 
+	/// <summary>
+	/// A shot that reaches this actor is sent back when its character holds a melee weapon that can
+	/// reflect lasers.
+	/// </summary>
+	public bool ShouldActorReflectAmmo(Ammo ammo)
+	{
+		foreach (Weapon weapon in _character._pWeapons)
+		{
+			WeaponMelee melee = weapon as WeaponMelee;
+			if (melee != null && melee._pCanReflectLazers)
+				return true;
+		}
+		return false;
+	}
+
 	#endregion
 }

@@ -15,7 +15,7 @@ public class Character : MonoBehaviour
 	private GROUP _group = GROUP.INVALID_GROUP;
 	private float _rateOfFire;
 	private CharacterMecanimHandler _mecanimHandler;
-	private List<MonoBehaviour> _weapons = new List<MonoBehaviour>();
+	private List<Weapon> _weapons = new List<Weapon>();
 
 	public Actor _pOwnerActor
 	{
@@ -46,9 +46,23 @@ public class Character : MonoBehaviour
 		get { return _mecanimHandler != null && _mecanimHandler.IsPlayingOneShotAnim(); }
 	}
 
+	/// <summary>
+	/// The weapons the character holds: those on it and its children as it goes into play.
+	/// </summary>
+	public List<Weapon> _pWeapons
+	{
+		get { return _weapons; }
+	}
+
 	void Awake()
 	{
 		_mecanimHandler = GetComponentInChildren<CharacterMecanimHandler>();
+	}
+
+	void OnEnable()
+	{
+		_weapons.Clear();
+		_weapons.AddRange(GetComponentsInChildren<Weapon>());
 	}
 
 	/// <summary>

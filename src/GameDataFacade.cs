@@ -202,5 +202,24 @@ public class GameDataFacade : Facade
 		Neuron music = MissionData(mission, "music");
 		return music != null ? music.Text : null;
 	}
+
+	/// <summary>
+	/// The rank table holds, per group and effect, one factor a rank from rank 1 up; a rank past
+	/// the last factor takes the last one, and a missing entry gives 1.
+	/// </summary>
+	public float GetRankMultiplier(RANK_EFFECT effect, GROUP group, int rank)
+	{
+		Neuron factors = null;
+		if (_gameData != null && group < GROUP.NUM_GROUPS && effect < RANK_EFFECT.NUM_RANK_EFFECTS)
+		{
+			factors = _gameData.getNeuron("ranks/" + GameDefines.GetGroupNameFromType(group) + "/" + GameDefines.GetRankEffrectNameFromType(effect));
+		}
+		if (factors == null)
+		{
+			return 1f;
+		}
+		string[] values = factors.Text.Split(new char[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries);
+		return float.Parse(values[Mathf.Clamp(rank, 1, values.Length) - 1], CultureInfo.InvariantCulture);
+	}
 	#endregion
 }

@@ -239,4 +239,30 @@ public static class GlobalInGameData
 		set { _activeCamera = value; }
 	}
 	#endregion
+
+	#region Currency and rank effects
+	private static int _currency = 0;
+
+	/// <summary>
+	/// The currency the player holds in the level: pickups add to it, the build screen spends it.
+	/// </summary>
+	public static int _pCurrency
+	{
+		get { return _currency; }
+		set { _currency = value; }
+	}
+
+	/// <summary>
+	/// The factor the game data's rank table gives the effect on units of the group at the player's
+	/// current rank; 1 where the table has no entry.
+	/// </summary>
+	public static float GetRankMultiplier(RANK_EFFECT effect, GROUP group)
+	{
+		if (_gameDataFacade == null)
+		{
+			return 1f;
+		}
+		return _gameDataFacade.GetRankMultiplier(effect, group, _rankPlayerCurrent);
+	}
+	#endregion
 }
