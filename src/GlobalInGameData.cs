@@ -271,7 +271,7 @@ public static class GlobalInGameData
 	}
 
 	/// <summary>
-	/// The studs the player has to spend.
+	/// The currency the player holds in the level: pickups add to it, the build screen spends it.
 	/// </summary>
 	public static int _pCurrency
 	{
@@ -285,6 +285,19 @@ public static class GlobalInGameData
 	public static int GetRankForGroup(GROUP group)
 	{
 		return Mathf.Clamp(_rankPlayerCurrent, 1, GameDefines._cRankMax);
+	}
+
+	/// <summary>
+	/// The factor the game data's rank table gives the effect on units of the group at the player's
+	/// rank for that group; 1 where the table has no entry.
+	/// </summary>
+	public static float GetRankMultiplier(RANK_EFFECT effect, GROUP group)
+	{
+		if (_gameDataFacade == null)
+		{
+			return 1f;
+		}
+		return _gameDataFacade.GetRankMultiplier(effect, group, GetRankForGroup(group));
 	}
 	#endregion
 
