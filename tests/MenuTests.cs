@@ -18,6 +18,7 @@ public class ScreenControllerTests : MenuTest
 
 		Assert.False(Shown("AudioOn"));
 		Click("AudioOff");
+		Assert.Contains(Host.SoundsPlayed, sound => sound.StartsWith("gu_select_0"));
 		Assert.True(SoundManager.Instance.Mute);
 		Assert.True(Shown("AudioOn"));
 		Assert.False(Shown("AudioOff"));
