@@ -95,7 +95,6 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) { _parameters[StringToHash(name)] = value; }
 		public void SetBool(string name, bool value) { _parameters[StringToHash(name)] = value; }
 		public void SetInteger(string name, int value) { _parameters[StringToHash(name)] = value; }
-		public void SetTrigger(string name) { _parameters[StringToHash(name)] = true; }
 		public float GetFloat(string name) { object v; return _parameters.TryGetValue(StringToHash(name), out v) ? (float)v : 0f; }
 		public bool GetBool(string name) { object v; return _parameters.TryGetValue(StringToHash(name), out v) && (bool)v; }
 		public int GetInteger(string name) { object v; return _parameters.TryGetValue(StringToHash(name), out v) ? (int)v : 0; }

@@ -14,9 +14,6 @@ namespace UnityEngine
 		public static float time { get { return (float)_time; } }
 		public static float deltaTime { get { return _deltaTime; } }
 		public static float realtimeSinceStartup { get { return (float)_realtime; } }
-		public static float timeSinceLevelLoad { get { return (float)_time; } }
-		public static float fixedDeltaTime { get { return Host.FrameTime; } set { } }
-		public static int frameCount { get; private set; }
 		public static float timeScale
 		{
 			get { return _timeScale; }
@@ -28,7 +25,6 @@ namespace UnityEngine
 			_realtime += step;
 			_deltaTime = step * _timeScale;
 			_time += _deltaTime;
-			frameCount++;
 		}
 
 		internal static void Reset()
@@ -37,7 +33,6 @@ namespace UnityEngine
 			_realtime = 0;
 			_deltaTime = 0f;
 			_timeScale = 1f;
-			frameCount = 0;
 		}
 	}
 
@@ -64,19 +59,13 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-		public static void LogException(Exception e) { Write(LogType.Exception, e); }
 		public static void Break() { Write(LogType.Log, "Debug.Break: the editor would pause here."); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
-
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
 	public static class Application
 	{
 		public static bool isEditor { get { return false; } }
 		public static bool isWebPlayer { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static int targetFrameRate { get; set; }
 		/// <summary>Calls a function of the page hosting the player; there is none here, so it is logged.</summary>
 		public static void ExternalCall(string functionName, params object[] args)
@@ -97,14 +86,10 @@ namespace UnityEngine
 	{
 		internal static bool _anyKey;
 		public static bool anyKey { get { return _anyKey; } }
-		public static bool anyKeyDown { get { return _anyKey; } }
 	}
 
 	public static class GUI
 	{
-		public static Color color = Color.white;
-		public static int depth;
-
 		public static void DrawTexture(Rect position, Texture image)
 		{
 			Host._draws.Add(new System.Collections.Generic.KeyValuePair<Rect, Texture>(position, image));

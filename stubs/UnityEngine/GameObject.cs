@@ -54,8 +54,6 @@ namespace UnityEngine
 				return Scene.Contains(_transform.root.gameObject);
 			}
 		}
-		public bool isStatic { get; set; }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -169,11 +167,6 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}
 		}
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			SendMessage(methodName, value, options);
-			foreach (Transform child in _transform) child.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
 
 		// Messages reach every script on an active object, enabled or not, as in the engine.
 		internal bool Deliver(string methodName, object value)
@@ -207,14 +200,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Scene.Objects())
-			{
-				if (go.tag == tag && go.activeInHierarchy) return go;
-			}
-			return null;
-		}
 	}
 
 	public class Component : Object
@@ -222,7 +207,6 @@ namespace UnityEngine
 		internal GameObject _gameObject;
 		public GameObject gameObject { get { return _gameObject; } }
 		public Transform transform { get { return _gameObject.transform; } }
-		public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 		public Collider collider { get { return _gameObject.collider; } }
 		public Renderer renderer { get { return _gameObject.renderer; } }
 		public Animation animation { get { return _gameObject.animation; } }
@@ -237,7 +221,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessageUpwards(methodName, value, options); }
-		public bool CompareTag(string t) { return _gameObject.CompareTag(t); }
 		public override string name { get { return _gameObject != null ? _gameObject.name : base.name; } set { if (_gameObject != null) _gameObject.name = value; else base.name = value; } }
 	}
 

@@ -12,8 +12,6 @@ namespace UnityEngine
 		internal bool _started;
 		internal readonly List<Coroutine> _coroutines = new List<Coroutine>();
 
-		public bool useGUILayout { get; set; }
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
@@ -51,21 +49,6 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in _coroutines.ToArray()) c.Stop();
 		}
-
-		public void Invoke(string methodName, float time) { StartCoroutine(InvokeLater(methodName, time, -1f)); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { StartCoroutine(InvokeLater(methodName, time, repeatRate)); }
-		IEnumerator InvokeLater(string methodName, float time, float repeatRate)
-		{
-			yield return new WaitForSeconds(time);
-			do
-			{
-				Messages.Invoke(this, methodName, null);
-				if (repeatRate >= 0f) yield return new WaitForSeconds(repeatRate);
-			}
-			while (repeatRate >= 0f);
-		}
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -75,8 +58,6 @@ namespace UnityEngine
 		internal float _seconds;
 		public WaitForSeconds(float seconds) { _seconds = seconds; }
 	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction
 	{

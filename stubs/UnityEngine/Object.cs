@@ -20,8 +20,6 @@ namespace UnityEngine
 			set { _name = value ?? ""; }
 		}
 
-		public HideFlags hideFlags { get; set; }
-
 		public int GetInstanceID() { return _id; }
 		public override int GetHashCode() { return _id; }
 		public override bool Equals(object other) { return other is Object && this == (Object)other; }
@@ -81,12 +79,6 @@ namespace UnityEngine
 			return original is GameObject ? (Object)copy : copy.GetComponent(original.GetType());
 		}
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
@@ -102,9 +94,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 	}
-
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
 
 	/// <summary>
 	/// Makes the live copy of a GameObject tree the engine makes on Instantiate: the same component
@@ -223,17 +212,5 @@ namespace UnityEngine
 	{
 		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HideInInspector : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public class ExecuteInEditMode : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public class AddComponentMenu : Attribute
-	{
-		public AddComponentMenu(string menuName) { }
 	}
 }

@@ -95,12 +95,10 @@ namespace UnityEngine
 		}
 
 		public static int NameToLayer(string layerName) { return Array.IndexOf(Names, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? Names[layer] ?? "" : ""; }
 	}
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
 		static readonly HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
 
 		static List<Collider> Live()
@@ -136,8 +134,6 @@ namespace UnityEngine
 			}
 			return hitInfo.collider != null;
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, float.PositiveInfinity); }
 
 		// Slab test; a ray starting inside a box does not hit it, as in the engine.
 		static bool Hit(Ray ray, Bounds b, out float distance)
