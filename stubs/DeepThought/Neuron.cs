@@ -29,7 +29,6 @@ namespace DeepThought
 			if (parent != null) parent.children.Add(this);
 		}
 
-		public Neuron parent { get { return _parent; } }
 		public string getName() { return _name; }
 
 		public string Text { get; set; }
@@ -111,7 +110,6 @@ namespace DeepThought
 			_text = text ?? "";
 		}
 
-		public string getText() { return _text; }
 		public void setText(string text) { _text = text ?? ""; }
 		public float getNumber()
 		{

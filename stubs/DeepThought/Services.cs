@@ -65,7 +65,7 @@ public class StreamingVideo : MonoBehaviour
 	static StreamingVideo _instance;
 	System.Action _onFinished;
 	bool _playing;
-	bool _visible;
+	string _url;
 
 	public static StreamingVideo Instance
 	{
@@ -76,12 +76,9 @@ public class StreamingVideo : MonoBehaviour
 		}
 	}
 
-	public string url { get; private set; }
-	public bool isPlaying { get { return _playing; } }
-
 	public void setMovieUrl(string movieUrl, bool play, System.Action onFinished)
 	{
-		url = movieUrl;
+		_url = movieUrl;
 		_onFinished = onFinished;
 		_playing = play;
 	}
@@ -89,7 +86,6 @@ public class StreamingVideo : MonoBehaviour
 	/// <summary>Hiding the player stops the movie.</summary>
 	public void setVisiblity(bool visible)
 	{
-		_visible = visible;
 		if (!visible) _playing = false;
 	}
 
@@ -97,7 +93,7 @@ public class StreamingVideo : MonoBehaviour
 	{
 		if (!_playing) return;
 		_playing = false;
-		Debug.Log("StreamingVideo - no decoder here; " + url + " ends at once.");
+		Debug.Log("StreamingVideo - no decoder here; " + _url + " ends at once.");
 		if (_onFinished != null) _onFinished();
 	}
 }
