@@ -13,7 +13,6 @@ public abstract class BuildTest : LevelTest
 
 	protected BuildTest()
 	{
-		GlobalInGameData._pCurrency = 0;
 		GlobalInGameData._pLevelStartTime = 0f;
 		GlobalInGameData._pRankPlayerCurrent = 1;
 		GlobalInGameData._pInBuildPoint = false;

@@ -20,6 +20,7 @@ public abstract class LevelTest : EngineTest
 		SquadAi._pInstance.ClearAllMembers(true);
 		Actor.FreeAllActors();
 		GlobalInGameData._pIsInLevel = true;
+		GlobalInGameData._pCurrency = 0;
 	}
 
 	protected static Actor Create(CHARACTER type, float x, bool sith)
