@@ -14,7 +14,6 @@ public abstract class BuildTest : LevelTest
 	protected BuildTest()
 	{
 		GlobalInGameData._pLevelStartTime = 0f;
-		GlobalInGameData._pRankPlayerCurrent = 1;
 		GlobalInGameData._pInBuildPoint = false;
 		CheckpointMonitor._pInstance.ClearCheckpointList();
 		GameObject camera = new GameObject("camera");

@@ -15,6 +15,7 @@ public abstract class EngineTest
 	{
 		Host.EchoLogs = false;
 		Host.Reset();
+		CheatMonitor._pInstance.DisableAllCheats();
 	}
 
 	/// <summary>

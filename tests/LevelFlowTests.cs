@@ -15,7 +15,6 @@ public abstract class PlayTest : BuildTest
 		GlobalInGameData._pThisMissionStar1 = false;
 		GlobalInGameData._pThisMissionStar2 = false;
 		GlobalInGameData._pThisMissionStar3 = false;
-		CheatMonitor._pInstance.DisableAllCheats();
 	}
 
 	protected static ScriptCoreController Core

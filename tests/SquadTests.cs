@@ -21,6 +21,7 @@ public abstract class LevelTest : EngineTest
 		Actor.FreeAllActors();
 		GlobalInGameData._pIsInLevel = true;
 		GlobalInGameData._pCurrency = 0;
+		GlobalInGameData._pRankPlayerCurrent = 1;
 	}
 
 	protected static Actor Create(CHARACTER type, float x, bool sith)
