@@ -113,12 +113,16 @@ public class GameDataFacade : Facade
 	}
 
 	/// <summary>
-	/// Reads (set false) or writes (set true) a mission's value for a side; true when the value
-	/// exists.
+	/// Reads (set false) or writes (set true) a mission's value for a side. Every mission has a
+	/// value: one never saved reads 0 (locked, no stars).
 	/// </summary>
 	public bool ManageLevelData(bool set, DATA_PARAM param, ref Value value, MISSION mission, ALLEGIANCE allegiance = ALLEGIANCE.USE_DEFAULT)
 	{
-		return Manage(_levelProgress, Key(allegiance, mission, param), set, ref value);
+		if (!Manage(_levelProgress, Key(allegiance, mission, param), set, ref value))
+		{
+			value.setNumber(0);
+		}
+		return true;
 	}
 
 	public bool ManageGameData(bool set, DATA_PARAM param, ref Value value)

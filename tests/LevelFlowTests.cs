@@ -91,7 +91,7 @@ public class ScriptCoreControllerTests : PlayTest
 		GlobalInGameData._pRankPlayerCurrent = 4;
 		MonitorRank();
 		Core.OnLevelFinish();
-		Assert.Equal(-1f, GetLevel(GameDataFacade.DATA_PARAM.LVL_STARS, MISSION.CORUSCANT_1));
+		Assert.Equal(0f, GetLevel(GameDataFacade.DATA_PARAM.LVL_STARS, MISSION.CORUSCANT_1));
 		Assert.Contains("rank=4", System.IO.File.ReadAllText(System.IO.Path.Combine(_saves, "yodaCron2013_rankProgression.sav")));
 		Assert.True(CheatMonitor._pInstance.HasCheatBeenActivated(CheatMonitor.CHEAT.DOUBLE_STUDS));
 

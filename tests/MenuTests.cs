@@ -176,6 +176,29 @@ public class MissionSelectTests : MenuTest
 	}
 
 	[Fact]
+	public void EachPlanetShowsItsOwnLocks()
+	{
+		for (MISSION mission = MISSION.CORUSCANT_1; mission <= MISSION.TATOOINE_2; ++mission)
+		{
+			SetLevel(GameDataFacade.DATA_PARAM.DATA_START_LEVELS, mission, 1);
+		}
+		SetLevel(GameDataFacade.DATA_PARAM.DATA_START_LEVELS, MISSION.BONUS_3, 1);
+		Go("MissionSelect");
+		Assert.False(Shown("Mission4Locked"));
+		Click("Right");
+		Assert.Equal("Tatooine", Text("PlanetName"));
+		Assert.True(Shown("BonusALetter"));
+		Assert.False(Shown("Mission2Locked"));
+		Assert.True(Shown("Mission3Locked"));
+		Assert.True(Shown("Mission4Locked"));
+		Assert.False(Facades<GUILayoutFacade>.Instance.Click("Mission4"));
+		Assert.Equal("MissionSelect", Flow.CurrentLocation);
+		Click("Left");
+		Assert.False(Shown("Mission4Locked"));
+		Assert.True(Shown("BonusALocked"));
+	}
+
+	[Fact]
 	public void AMissionPressGoesToTheBriefAndSaves()
 	{
 		Go("MissionSelect");
@@ -292,7 +315,7 @@ public class LoadingAndDetailsTests : MenuTest
 		GlobalInGameData._pCurrentMission = MISSION.CORUSCANT2_4;
 		Go("MainMenu");
 		Go("Loading");
-		Assert.Equal(-1f, GetLevel(GameDataFacade.DATA_PARAM.DATA_START_LEVELS, MISSION.BONUS_1));
+		Assert.Equal(0f, GetLevel(GameDataFacade.DATA_PARAM.DATA_START_LEVELS, MISSION.BONUS_1));
 
 		Host.Reset();
 		Boot(_saves);

@@ -29,6 +29,20 @@ public class StartUpTests : EngineTest
 	}
 
 	[Fact]
+	public void TheStartSceneHoldsEachObjectOnce()
+	{
+		Boot();
+
+		foreach (System.Type type in new System.Type[] { typeof(SoundManager), typeof(AchievementSystem), typeof(PrefabPool), typeof(ScriptCoreController), typeof(TutorialSystem), typeof(ExternalMessageHandler) })
+		{
+			Object[] found = Object.FindObjectsOfType(type);
+			Assert.Single(found);
+			Assert.Null(((Component)found[0]).transform.parent.parent);
+		}
+		Assert.Single(Host.Logs.FindAll(l => l.Value.Contains("ScriptCoreController Created")));
+	}
+
+	[Fact]
 	public void SavedProgressIsThereAfterANewStart()
 	{
 		string saves = Boot();

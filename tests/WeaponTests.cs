@@ -14,8 +14,8 @@ public class DamageRecorder : MonoBehaviour
 }
 
 /// <summary>
-/// A level in play with a prefab pool of studs and hit effects; cheats, rank and currency are put
-/// back after each test.
+/// A level in play, with the start scene's pool of studs and hit effects; cheats, rank and
+/// currency are put back after each test.
 /// </summary>
 public abstract class CombatTest : LevelTest, IDisposable
 {
@@ -23,15 +23,6 @@ public abstract class CombatTest : LevelTest, IDisposable
 	{
 		// Into the level, as the loading screen leads there: the menu screens would freeze time.
 		Facades<FlowFacade>.Instance.FollowLink("Game");
-		Spawn<PrefabPool>("pool", p => p.prefabList = new PrefabPool.PrefabSpawnerInfo[] { Item(Resources.Load("Pickups/Stud") as GameObject), Item(new GameObject("minifigHitFX")) });
-	}
-
-	static PrefabPool.PrefabSpawnerInfo Item(GameObject prefab)
-	{
-		PrefabPool.PrefabSpawnerInfo info = new PrefabPool.PrefabSpawnerInfo();
-		info.sourcePrefab = prefab;
-		info.poolSize = 4;
-		return info;
 	}
 
 	public void Dispose()
@@ -119,6 +110,8 @@ public class AmmoTests : CombatTest
 		Assert.True(yoda._pIsAlive);
 		Assert.Equal(7f, recorder.damage, 3);
 		Assert.Contains("Lightsaber_ClashShort", Host.SoundsPlayed);
+		Assert.NotNull(GameObject.Find("minifigHitFX"));
+		Assert.False(Logged(LogType.Error, "Unknown Pool Name"));
 		Assert.True(Logged(LogType.Warning, "does not have an actor component! - turret"));
 		Host.Step(6);
 		Assert.False(shot.gameObject.activeSelf);
