@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// A unit in play: an actor object from the ActorPool holding a character from the CharacterPool,
 /// with a side, health and a brain. Each creation gives a new id, which is what squads, SquadPlayer's
-/// queries and the ActorPool know it by; a freed actor's id is -1.
+/// queries and the ActorPool know it by; a freed actor's id is -1. While alive its brain acts each
+/// frame; once dead it plays its death and is then freed, dropping its studs.
 /// </summary>
 public class Actor : MonoBehaviour
 {
@@ -25,6 +26,8 @@ public class Actor : MonoBehaviour
 	private float _health;
 	private float _damageReduction;
 	private Vector3 _targetPos;
+	private Vector3 _spawnPosition;
+	private PickupSpawner _studs;
 
 	#endregion
 
@@ -47,6 +50,14 @@ public class Actor : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Where the actor came into play.
+	/// </summary>
+	public Vector3 _pSpawnPosition
+	{
+		get { return _spawnPosition; }
+	}
+
+	/// <summary>
 	/// The share of all damage taken that is ignored, from 0 to 1.
 	/// </summary>
 	public float _pDamageReduction
@@ -56,6 +67,24 @@ public class Actor : MonoBehaviour
 	}
 
 	#endregion
+
+	void Awake()
+	{
+		_studs = gameObject.AddComponent<PickupSpawner>();
+		_studs.type = "Stud";
+	}
+
+	void Update()
+	{
+		if (_isAlive)
+		{
+			_brain.Update(this);
+		}
+		else if (_character != null && _character._pMecanimHandler.IsDeathAnimComplete())
+		{
+			Die();
+		}
+	}
 
 	#region Create, Find & Free
 
@@ -97,6 +126,7 @@ public class Actor : MonoBehaviour
 		actor._health = character.maxHealth;
 		actor._damageReduction = 0f;
 		actor._targetPos = position;
+		actor._spawnPosition = position;
 		actor.transform.position = position;
 		actor.transform.rotation = rotation;
 
@@ -107,6 +137,7 @@ public class Actor : MonoBehaviour
 		character.transform.localPosition = Vector3.zero;
 		character.transform.localRotation = Quaternion.identity;
 		character.gameObject.SetActive(true);
+		character.GoIntoPlay();
 
 		GameDefines.SetLayerRecursively(actor.gameObject, GameDefines.GetLayerForAllegiance(allegiance));
 		actor.gameObject.SetActive(true);
@@ -153,9 +184,12 @@ public class Actor : MonoBehaviour
 	{
 		SquadPlayer._pInstance.RemoveActor(_idActor);
 		SquadAi._pInstance.RemoveActor(_idActor);
-		CharacterPool._pInstance.FreeCharacterOfType(_characterType, _idActor);
 		if (_character != null)
+		{
+			_character.ResetOnStopUse();
 			_character._pOwnerActor = null;
+		}
+		CharacterPool._pInstance.FreeCharacterOfType(_characterType, _idActor);
 
 		_actors.Remove(this);
 		_isAlive = false;
@@ -170,8 +204,8 @@ public class Actor : MonoBehaviour
 	#region Health
 
 	/// <summary>
-	/// Health drops by the damage less the _pDamageReduction share. At zero the actor dies: it is
-	/// freed and its spawner is told through NotifyOfDeath.
+	/// Health drops by the damage less the _pDamageReduction share, and the character reacts to the
+	/// hit. At zero the actor dies: its character plays its death, after which the actor dies.
 	/// </summary>
 	public void TakeDamage(float damage, DAMAGE_TYPE damageType, Vector3 point, Vector3 direction)
 	{
@@ -179,8 +213,27 @@ public class Actor : MonoBehaviour
 			return;
 
 		_health -= damage * (1f - Mathf.Clamp01(_damageReduction));
+		CharacterMecanimHandler handler = _character._pMecanimHandler;
+		if (handler != null)
+			handler.TriggerHitReaction();
 		if (_health > 0f)
 			return;
+
+		_isAlive = false;
+		if (handler != null)
+			handler.Die();
+		else
+			Die();
+	}
+
+	/// <summary>
+	/// The character's studs drop where it fell, the actor is freed and its spawner is told through
+	/// NotifyOfDeath.
+	/// </summary>
+	private void Die()
+	{
+		_studs.quantity = GameDefines.GetCharacterDropCountFromType(_characterType);
+		_studs.Spawn();
 
 		SpawnController spawner = _spawner;
 		int spawnPoint = _spawnPoint;

@@ -193,6 +193,15 @@ public class GameDataFacade : Facade
 		}
 	}
 
+	public void LookUpWeaponTypeDataNeuron(WEAPON type, out Neuron node)
+	{
+		node = null;
+		if (_gameData != null && type >= 0 && type < WEAPON.NUM_WEAPONS)
+		{
+			node = _gameData.getNeuron("weapons/" + GameDefines.GetWeaponNameFromType(type));
+		}
+	}
+
 	private Neuron MissionData(MISSION mission, string item)
 	{
 		return _gameData != null ? _gameData.getNeuron("missions/" + mission + "/" + item) : null;

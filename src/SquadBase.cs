@@ -134,6 +134,22 @@ public abstract class SquadBase
 		_targets.RemoveAt(index);
 	}
 
+	/// <summary>
+	/// The actor the member aims at, or null when it is no member or has no target.
+	/// </summary>
+	public Actor GetTargetOfMember(int idActorMember)
+	{
+		foreach (SquadMember member in _members)
+		{
+			if (member._idActorMember == idActorMember)
+			{
+				SquadTarget target = FindTarget(member._idActorTarget);
+				return target != null ? target._targetActor : null;
+			}
+		}
+		return null;
+	}
+
 	private SquadTarget FindTarget(int idActor)
 	{
 		if (idActor == GameDefines._cInvalidId)

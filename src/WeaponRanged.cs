@@ -6,11 +6,48 @@ using UnityEngine;
 /// </summary>
 public class WeaponRanged : Weapon
 {
+	private const float _cShotSpeed = 30f;
+
+	/// <summary>
+	/// The shot it fires.
+	/// </summary>
+	public GlobalDefines.AMMO ammo = GlobalDefines.AMMO.LASER_BLUE;
+
+	private float _scale = 1f;
+
 	protected override void Awake()
 	{
 		_type = GlobalDefines.WEAPON_TYPE.RANGED;
 
 		base.Awake();
+	}
+
+	protected override void OnScaleChanged(float newScale)
+	{
+		_scale = newScale;
+	}
+
+	/// <summary>
+	/// Takes a shot from the pool and shoots it from the attach marker at the point, with the
+	/// weapon's damage, scaled as the weapon is; the owner's own side is not hit.
+	/// </summary>
+	public void Fire(Vector3 targetPos)
+	{
+		Ammo shot;
+		AmmoPool._pInstance.GetAmmoInstance(ammo, _idWeapon, out shot);
+		if (shot == null)
+		{
+			Debug.LogWarning("WeaponRanged::Fire - no shot of type " + ammo + " for " + name);
+			return;
+		}
+
+		Vector3 muzzle = _attachMarker != null ? _attachMarker.position : transform.position;
+		shot.transform.position = muzzle;
+		shot.transform.forward = (targetPos - muzzle).normalized;
+		shot.SetScale(_scale);
+		shot._pOwnerGroup = _ownerCharacter._pGroup;
+		shot._pDamageType = _damageType;
+		shot.Shoot(_idWeapon, _cShotSpeed, _pDamage, _ownerCharacter.gameObject.layer);
 	}
 
 	/// <summary>

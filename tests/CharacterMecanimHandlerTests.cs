@@ -11,11 +11,9 @@ public class CharacterMecanimHandlerTests : EngineTest
 		GameObject character = new GameObject("character");
 		character.SetActive(false);
 		_animator = character.AddComponent<Animator>();
-		_animator.runtimeAnimatorController = new RuntimeAnimatorController(new string[] { "Base", "SpecialCaseLayer", "FiringLayer" });
+		_animator.runtimeAnimatorController = Resources.Load("Animators/Character") as RuntimeAnimatorController;
 		_handler = character.AddComponent<CharacterMecanimHandler>();
 		character.SetActive(true);
-		_animator.SetState(0, "Move", 1f);
-		_animator.SetState(2, "Fire", 1f);
 	}
 
 	[Fact]
@@ -33,40 +31,43 @@ public class CharacterMecanimHandlerTests : EngineTest
 		Assert.Equal(0f, _animator.GetFloat("MotionAngle"));
 		Assert.True(_animator.GetBool("DeathAnim"));
 		// At most 2 a second: three frames at 30 fps move a weight by 0.2.
-		Assert.Equal(0.2f, _animator.GetLayerWeight(2), 3);
 		Assert.Equal(0.2f, _animator.GetLayerWeight(1), 3);
+		Assert.Equal(0.2f, _animator.GetLayerWeight(2), 3);
 		Assert.Equal(1f, _animator.GetLayerWeight(0));
 		Host.Run(1f);
 		Assert.Equal(1f, _handler._pFireLayerWeight);
 	}
 
 	[Fact]
-	public void OneShotAndHitReactionRequestsClearOnTheirTransitions()
+	public void OneShotAndHitReactionRequestsClearOnTheirTransitionsAndTheStatesEnd()
 	{
 		_handler.TriggerOneShot(3);
 		_handler.TriggerHitReaction();
 		Host.Step();
 		Assert.Equal(3, _animator.GetInteger("OneShotAnim"));
-		Assert.True(_animator.GetBool("HitReaction"));
-		Assert.True(_handler.IsPlayingOneShotAnim(true) == false);
+		Assert.True(_animator.GetAnimatorTransitionInfo(0).IsUserName("EnterHitReaction"));
+		Assert.True(_handler.IsPlayingOneShotAnim());
 
-		_animator.StartTransition(0, "EnterHitReaction", "Hit", 1f);
 		Host.Step();
 		Assert.False(_animator.GetBool("HitReaction"));
 		Assert.Equal(3, _animator.GetInteger("OneShotAnim"));
-		Assert.True(_handler.IsPlayingOneShotAnim());
+		Assert.True(_animator.GetCurrentAnimatorStateInfo(0).IsTag("HitReaction"));
 
-		_animator.StartTransition(0, "EnterOneShot", "OneShot", 1f);
+		Host.Step();
+		Assert.True(_animator.GetAnimatorTransitionInfo(0).IsUserName("EnterOneShot"));
 		Host.Step();
 		Assert.Equal(0, _animator.GetInteger("OneShotAnim"));
 		Assert.Equal(0, _handler.triggerOneShotAnimation);
+		Assert.True(_animator.GetCurrentAnimatorStateInfo(0).IsTag("OneShot"));
+
+		Host.Run(0.6f);
+		Assert.False(_handler.IsPlayingOneShotAnim(true));
 	}
 
 	[Fact]
 	public void ReadyToFireWhenTheFiringLayerCrossesAShotTimeEvenAcrossALoop()
 	{
 		_handler.firingAnimationShotTimes = new float[] { 0.5f, 0.95f };
-		_animator.SetState(1, "Fire", 1f);
 		_handler.StartTrackingFireTimes();
 
 		Host.Run(0.4f);
@@ -81,17 +82,22 @@ public class CharacterMecanimHandlerTests : EngineTest
 	}
 
 	[Fact]
-	public void DeathCompletesAfterAFullStateOutsideTransitions()
+	public void DeathHoldsOnceItHasPlayedThroughUntilTheHandlerIsReset()
 	{
 		Assert.False(_handler.IsDeathAnimComplete());
 		_handler.Die();
-		_animator.SetState(0, "Death", 1f);
+		Host.Step(2);
+		Assert.True(_animator.GetCurrentAnimatorStateInfo(0).IsTag("Death"));
 		Host.Run(0.5f);
 		Assert.False(_handler.IsDeathAnimComplete());
-		Host.Run(0.6f);
+		Host.Run(1f);
 		Assert.True(_handler.IsDeathAnimComplete());
-		_animator.StartTransition(0, "Other", "Move", 1f);
+		Assert.True(_animator.GetCurrentAnimatorStateInfo(0).IsTag("Death"));
+
+		_handler.Reset();
+		Host.Step(2);
 		Assert.False(_handler.IsDeathAnimComplete());
+		Assert.True(_animator.GetCurrentAnimatorStateInfo(0).IsTag("Move"));
 	}
 
 	[Fact]

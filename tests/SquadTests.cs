@@ -261,11 +261,14 @@ public class SpawnControllerTests : LevelTest
 		Assert.Equal(BEHAVIOUR.USE_DEFAULT, dooku._pBrain.GetBehaviour(BTYPE.MOVE));
 		Assert.Same(path, dooku._pBrain._pPathNodeGroup);
 
-		// Half of each hit is ignored: 10 health takes two hits of 10.
-		dooku.TakeDamage(10f, DAMAGE_TYPE.SABER, Vector3.zero, Vector3.zero);
+		// Half of each hit is ignored: 16 health takes two hits of 16.
+		dooku.TakeDamage(16f, DAMAGE_TYPE.SABER, Vector3.zero, Vector3.zero);
 		Assert.True(dooku._pIsAlive);
-		dooku.TakeDamage(10f, DAMAGE_TYPE.SABER, Vector3.zero, Vector3.zero);
+		dooku.TakeDamage(16f, DAMAGE_TYPE.SABER, Vector3.zero, Vector3.zero);
 		Assert.False(dooku._pIsAlive);
+		// The spawner is told once the death has played.
+		Assert.Equal(1, spawner.GetNumUnitsSpawned());
+		Host.Run(1.2f);
 		Assert.Equal(0, spawner.GetNumUnitsSpawned());
 		Assert.Equal(1, watcher.empties);
 

@@ -39,6 +39,19 @@ public abstract class CombatTest : LevelTest, IDisposable
 		return box;
 	}
 
+	/// <summary>The actor stays where it is and does not attack.</summary>
+	protected static Actor Hold(Actor actor)
+	{
+		actor._pBrain.PushBehaviour(BrainsAndBehaviours.BEHAVIOUR.NONE, BrainsAndBehaviours.BTYPE.MOVE, false);
+		actor._pBrain.PushBehaviour(BrainsAndBehaviours.BEHAVIOUR.NONE, BrainsAndBehaviours.BTYPE.ATTACK, false);
+		return actor;
+	}
+
+	protected static float Health(Actor actor)
+	{
+		return (float)typeof(Actor).GetField("_health", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(actor);
+	}
+
 	protected static GameObject Thing(string name, int layer, float x)
 	{
 		GameObject go = new GameObject(name);
@@ -64,16 +77,15 @@ public class AmmoTests : CombatTest
 	[Fact]
 	public void APooledShotFindsItsTargetTravelsDamagesItOnArrivalAndGoesBackToThePool()
 	{
-		Actor dooku = Create(CHARACTER.DOOKU, 10f, true);
-		Box(dooku._pCharacter.gameObject);
+		Actor droid = Create(CHARACTER.BATTLE_DROID_LIGHT, 10f, true);
 
 		Ammo shot = Fire(AMMO.LASER_RED, 0f, GameDefines._cLayerJedi);
 		Host.Step(9);
 		Assert.Equal(9f, shot.transform.position.x, 3);
-		Assert.True(dooku._pIsAlive);
+		Assert.True(droid._pIsAlive);
 		// The shot checks the distance it has come before it moves on: it arrives a frame later.
 		Host.Step(2);
-		Assert.False(dooku._pIsAlive);
+		Assert.False(droid._pIsAlive);
 		Assert.False(shot.gameObject.activeSelf);
 
 		Ammo again;
@@ -84,22 +96,15 @@ public class AmmoTests : CombatTest
 	}
 
 	[Fact]
-	public void AShotAtAWallIsFreedAtOnceAndAReflectingActorSendsItBackWithLessDamage()
+	public void AShotAtAWallIsFreedAtOnceAndASabreHolderSendsItBackWithLessDamage()
 	{
 		GameObject wall = Thing("wall", GameDefines._cLayerWalls, 5f);
 		Box(wall);
 		Assert.False(Fire(AMMO.LASER_BLUE, 0f, GameDefines._cLayerSith).gameObject.activeSelf);
 		wall.SetActive(false);
 
-		// Yoda goes into play holding a saber that reflects lasers.
-		Character held = null;
-		CharacterPool._pInstance.GetCharacterOfType(CHARACTER.YODA, 900, ref held);
-		GameObject saber = new GameObject("saber");
-		saber.transform.parent = held.transform;
-		saber.AddComponent<WeaponMelee>()._pCanReflectLazers = true;
-		CharacterPool._pInstance.FreeCharacterOfType(CHARACTER.YODA, 900);
+		// Yoda goes into play holding a sabre, which reflects lasers.
 		Actor yoda = Create(CHARACTER.YODA, 5f, false);
-		Box(yoda._pCharacter.gameObject);
 		// A Sith turret with no actor takes its damage by message as the shot sets off back.
 		GameObject turret = Thing("turret", GameDefines._cLayerSith, 0f);
 		Box(turret, 6f);
@@ -120,130 +125,66 @@ public class AmmoTests : CombatTest
 
 public class WeaponMeleeTests : CombatTest
 {
-	Actor _rex;
-	Actor _dooku;
-	Animator _animator;
-	Character _owner;
+	Actor _yoda;
 	WeaponMelee _saber;
 
 	public WeaponMeleeTests()
 	{
-		_rex = Create(CHARACTER.REX, 0f, false);
-		_dooku = Create(CHARACTER.DOOKU, 3f, true);
-		Box(_dooku._pCharacter.gameObject);
-
-		GameObject owner = new GameObject("owner");
-		owner.SetActive(false);
-		_animator = owner.AddComponent<Animator>();
-		_animator.runtimeAnimatorController = new RuntimeAnimatorController(new string[] { "Base" });
-		owner.AddComponent<CharacterMecanimHandler>();
-		_owner = owner.AddComponent<Character>();
-		owner.SetActive(true);
-		_owner._pOwnerActor = _rex;
-		_owner._pAllegiance = ALLEGIANCE.JEDI;
-		_owner._pGroup = GROUP.TROOP;
-		_saber = Melee("saber", DAMAGE_TYPE.SABER, _owner);
-		List<Neuron> impact = Sounds("Lightsaber_ClashShort");
-		_saber.SetUpImpactSoundsFromData(ref impact);
+		_yoda = Hold(Create(CHARACTER.YODA, 0f, false));
+		_saber = (WeaponMelee)_yoda._pCharacter._pWeapons[0];
 		Host.SoundsPlayed.Clear();
 	}
 
-	static WeaponMelee Melee(string name, DAMAGE_TYPE type, Character owner)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		Box(go).isTrigger = true;
-		GameObject blade = new GameObject("blade");
-		blade.transform.parent = go.transform;
-		blade.AddComponent<MeshRenderer>();
-		blade.AddComponent<SabreEffect>();
-		WeaponMelee weapon = go.AddComponent<WeaponMelee>();
-		go.SetActive(true);
-		weapon._pDamageType = type;
-		weapon._pDamage = 10f;
-		weapon._pCharacterOwner = owner;
-		weapon._pCharacterGameObjectHash = owner.gameObject.GetHashCode();
-		return weapon;
-	}
-
-	static List<Neuron> Sounds(params string[] names)
-	{
-		List<Neuron> list = new List<Neuron>();
-		foreach (string name in names)
-		{
-			list.Add(new Neuron(null, new CreationParameters { name = name }));
-		}
-		list.Add(null);
-		return list;
-	}
-
 	[Fact]
-	public void AttachesAtItsMarkerSwingsAndHitsAnEnemyOnlyDuringAnAttack()
+	public void GoingIntoPlayHandsTheWeaponsTheirOwnerDataAndMarker()
 	{
-		Transform grip = new GameObject("grip").transform;
-		grip.parent = _saber.transform;
-		grip.localPosition = new Vector3(0f, 0f, -0.5f);
-		typeof(Weapon).GetField("_attachMarker", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(_saber, grip);
-		Transform hand = new GameObject("hand").transform;
-		hand.parent = _owner.transform;
-		hand.position = new Vector3(0f, 1f, 0f);
-		_saber.AttachWeaponToMarker(ref hand, 2f);
-		Assert.Same(hand, _saber.transform.parent);
-		Assert.Equal(hand.position, grip.position);
-		Assert.Equal(new Vector3(2f, 2f, 2f), _saber.transform.lossyScale);
+		Assert.Same(_yoda._pCharacter, _saber._pCharacterOwner);
+		Assert.Equal(WEAPON.LIGHTSABER_04, _saber._pWeapon);
+		Assert.Equal(DAMAGE_TYPE.SABER, _saber._pDamageType);
+		Assert.True(_saber._pCanReflectLazers);
+		Assert.Equal(_saber.transform.parent.position, _saber._pAttachMarker.position);
+		WeaponRanged blaster = (WeaponRanged)_yoda._pCharacter._pWeapons[1];
+		Assert.Equal(WEAPON.BLASTER_YODA, blaster._pWeapon);
+		Assert.Equal(DAMAGE_TYPE.LAZER, blaster._pDamageType);
 
-		List<Neuron> unsheathe = Sounds("gu_select_01"), swing = Sounds("gu_select_02"), sheathe = Sounds("gu_back_01");
-		_saber.SetUpUnsheatheSoundsFromData(ref unsheathe);
-		_saber.SetUpSwingSoundsFromData(ref swing);
-		_saber.SetUpSheatheSoundsFromData(ref sheathe);
-		SabreEffect blade = _saber.GetComponentInChildren<SabreEffect>();
-		Assert.True(blade._pIsHolstered);
 		Assert.True(_saber.Swing());
-		Assert.True(blade.renderer.enabled);
-
-		_animator.SetState(0, "Move", 1f);
-		_saber.transform.position = _dooku.transform.position;
-		Host.Step();
-		Assert.True(_dooku._pIsAlive);
-		_saber.transform.position = new Vector3(0f, 10f, 0f);
-		Host.Step();
-		_animator.SetState(0, "Attack", 1f);
-		_saber.transform.position = _dooku.transform.position;
-		Host.Step();
-		Assert.False(_dooku._pIsAlive);
-
-		_saber.Sheathe();
-		Assert.False(blade.renderer.enabled);
-		Assert.Equal(new string[] { "gu_select_01", "gu_select_02", "Lightsaber_ClashShort", "gu_back_01" }, Host.SoundsPlayed);
+		Assert.True(_saber.GetComponentInChildren<SabreEffect>().renderer.enabled);
+		Assert.Equal("we_saber_on", Host.SoundsPlayed[0]);
+		Assert.StartsWith("we_saber_swing_0", Host.SoundsPlayed[1]);
 	}
 
 	[Fact]
 	public void DamageTakesTheRankTableAndCheatsOnlyForThePlayersSquad()
 	{
 		GlobalInGameData._pRankPlayerCurrent = 9;
-		Assert.Equal(18f, _saber._pDamage, 3);
+		Assert.Equal(7.2f, _saber._pDamage, 3);
 		CheatMonitor._pInstance.ActivateCheat(CheatMonitor.CHEAT.DOUBLE_DAMAGE);
-		Assert.Equal(36f, _saber._pDamage, 3);
+		Assert.Equal(14.4f, _saber._pDamage, 3);
 		// The rank table has no row for static units.
-		_owner._pGroup = GROUP.STATIC;
-		Assert.Equal(20f, _saber._pDamage, 3);
-		_owner._pAllegiance = ALLEGIANCE.SITH;
-		Assert.Equal(10f, _saber._pDamage);
+		_yoda._pCharacter._pGroup = GROUP.STATIC;
+		Assert.Equal(8f, _saber._pDamage, 3);
+		_yoda._pCharacter._pAllegiance = ALLEGIANCE.SITH;
+		Assert.Equal(4f, _saber._pDamage);
 	}
 
 	[Fact]
 	public void SparesAlliesHurtsTheOwnerOfAnEnemyBluntWeaponAndOnlyClashesWithAnEnemySaber()
 	{
-		_animator.SetState(0, "Attack", 1f);
-		Box(_rex._pCharacter.gameObject);
-		_saber.SendMessage("OnTriggerEnter", _rex._pCharacter.collider);
-		Assert.True(_rex._pIsAlive);
+		Actor rex = Hold(Create(CHARACTER.REX, 0f, false));
+		Actor dooku = Hold(Create(CHARACTER.DOOKU, 3f, true));
+		Actor guard = Hold(Create(CHARACTER.GAM_GUARD, 6f, true));
+		_yoda._pCharacter._pMecanimHandler.TriggerOneShot(1);
+		Host.Step(2);
+		Host.SoundsPlayed.Clear();
+
+		_saber.SendMessage("OnTriggerEnter", rex._pCharacter.collider);
+		Assert.Equal(16f, Health(rex));
 		Assert.Empty(Host.SoundsPlayed);
 
-		_saber.SendMessage("OnTriggerEnter", Melee("enemySaber", DAMAGE_TYPE.SABER, _dooku._pCharacter).collider);
-		Assert.True(_dooku._pIsAlive);
-		_saber.SendMessage("OnTriggerEnter", Melee("club", DAMAGE_TYPE.BLUNT, _dooku._pCharacter).collider);
-		Assert.False(_dooku._pIsAlive);
+		_saber.SendMessage("OnTriggerEnter", dooku._pCharacter._pWeapons[0].collider);
+		Assert.Equal(16f, Health(dooku));
+		_saber.SendMessage("OnTriggerEnter", guard._pCharacter._pWeapons[0].collider);
+		Assert.Equal(2f, Health(guard));
 		Assert.Equal(new string[] { "Lightsaber_ClashShort", "Lightsaber_ClashShort" }, Host.SoundsPlayed);
 
 		// An empty list from data leaves the sounds as they were.

@@ -1,15 +1,64 @@
-// Stand-in for the game engine's Animator. It has no state machine of its own: it holds the
-// parameters and layer weights the game writes, and each layer's current state, transition and
-// next state, which the host sets (SetState, StartTransition, EndTransition). Time advances the
-// states' normalized time.
+// Stand-in for the game engine's Animator: the least state machine the game's animation driving
+// needs. A controller asset lists each layer's states (name, tag, length, looping) and the
+// transitions into them, each taken when its parameter is non-zero. A transition lasts one frame;
+// a state entered by a transition holds while that transition's parameter does, and a non-looping
+// state that has played through goes back to its layer's first state. Time advances the states'
+// normalized time; nothing is animated.
 using System.Collections.Generic;
+using System.Globalization;
+using System.Xml.Linq;
 
 namespace UnityEngine
 {
 	public class RuntimeAnimatorController : Object
 	{
-		internal readonly string[] _layers;
-		public RuntimeAnimatorController(string[] layerNames) { _layers = layerNames; }
+		internal class State
+		{
+			public string name;
+			public string tag;
+			public float length;
+			public bool loop;
+		}
+
+		internal class Transition
+		{
+			public string name;
+			public string to;
+			public string when;
+		}
+
+		internal class Layer
+		{
+			public string name;
+			public List<State> states = new List<State>();
+			public List<Transition> transitions = new List<Transition>();
+		}
+
+		internal readonly List<Layer> _layers = new List<Layer>();
+
+		/// <summary>Reads a controller asset: layer elements holding state and transition elements.</summary>
+		public RuntimeAnimatorController(XElement controller)
+		{
+			foreach (XElement l in controller.Elements("layer"))
+			{
+				Layer layer = new Layer { name = (string)l.Attribute("name") };
+				foreach (XElement s in l.Elements("state"))
+				{
+					layer.states.Add(new State
+					{
+						name = (string)s.Attribute("name"),
+						tag = (string)s.Attribute("tag") ?? "",
+						length = float.Parse((string)s.Attribute("length") ?? "1", CultureInfo.InvariantCulture),
+						loop = (string)s.Attribute("loop") == "true",
+					});
+				}
+				foreach (XElement t in l.Elements("transition"))
+				{
+					layer.transitions.Add(new Transition { name = (string)t.Attribute("name") ?? "", to = (string)t.Attribute("to"), when = (string)t.Attribute("when") });
+				}
+				_layers.Add(layer);
+			}
+		}
 	}
 
 	public struct AnimatorStateInfo
@@ -44,23 +93,37 @@ namespace UnityEngine
 
 		class Layer
 		{
+			public RuntimeAnimatorController.Layer data;
 			public float weight;
-			public AnimatorStateInfo current;
-			public AnimatorStateInfo next;
-			public bool inTransition;
-			public AnimatorTransitionInfo transition;
+			public RuntimeAnimatorController.State current;
+			public AnimatorStateInfo currentInfo;
+			public RuntimeAnimatorController.Transition enteredBy;
+			public RuntimeAnimatorController.Transition transition;
+			public RuntimeAnimatorController.State next;
 		}
 
 		readonly Dictionary<int, object> _parameters = new Dictionary<int, object>();
 		List<Layer> _layers;
+		RuntimeAnimatorController _built;
 
 		List<Layer> Layers
 		{
 			get
 			{
-				int count = runtimeAnimatorController != null ? runtimeAnimatorController._layers.Length : 0;
-				if (_layers == null) _layers = new List<Layer>();
-				while (_layers.Count < count) _layers.Add(new Layer { weight = _layers.Count == 0 ? 1f : 0f });
+				if (_built != runtimeAnimatorController || _layers == null)
+				{
+					_built = runtimeAnimatorController;
+					_layers = new List<Layer>();
+					if (_built != null)
+					{
+						foreach (RuntimeAnimatorController.Layer data in _built._layers)
+						{
+							Layer l = new Layer { data = data, weight = _layers.Count == 0 ? 1f : 0f };
+							Enter(l, data.states.Count > 0 ? data.states[0] : null, null);
+							_layers.Add(l);
+						}
+					}
+				}
 				return _layers;
 			}
 		}
@@ -88,7 +151,7 @@ namespace UnityEngine
 		}
 
 		public int layerCount { get { return Layers.Count; } }
-		public string GetLayerName(int layer) { return runtimeAnimatorController._layers[layer]; }
+		public string GetLayerName(int layer) { return At(layer).data.name; }
 		public void SetLayerWeight(int layer, float weight) { At(layer).weight = weight; }
 		public float GetLayerWeight(int layer) { return At(layer).weight; }
 
@@ -99,41 +162,42 @@ namespace UnityEngine
 		public bool GetBool(string name) { object v; return _parameters.TryGetValue(StringToHash(name), out v) && (bool)v; }
 		public int GetInteger(string name) { object v; return _parameters.TryGetValue(StringToHash(name), out v) ? (int)v : 0; }
 
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return At(layer).current; }
-		public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) { return At(layer).next; }
-		public bool IsInTransition(int layer) { return At(layer).inTransition; }
-		public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layer) { return At(layer).transition; }
-
-		static AnimatorStateInfo State(string tag, float length)
-		{
-			return new AnimatorStateInfo { _tagHash = StringToHash(tag), _nameHash = StringToHash(tag), _length = length };
-		}
-
-		/// <summary>Host: the layer plays a state with this tag and length from its start.</summary>
-		public void SetState(int layer, string tag, float length)
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return At(layer).currentInfo; }
+		public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) { Layer l = At(layer); return l.transition != null ? Info(l.next) : new AnimatorStateInfo(); }
+		public bool IsInTransition(int layer) { return At(layer).transition != null; }
+		public AnimatorTransitionInfo GetAnimatorTransitionInfo(int layer)
 		{
 			Layer l = At(layer);
-			l.current = State(tag, length);
-			l.inTransition = false;
+			return new AnimatorTransitionInfo { _userNameHash = l.transition != null ? StringToHash(l.transition.name) : 0 };
 		}
 
-		/// <summary>Host: the layer begins a transition of this user name toward a new state.</summary>
-		public void StartTransition(int layer, string userName, string nextTag, float nextLength)
+		static AnimatorStateInfo Info(RuntimeAnimatorController.State state)
 		{
-			Layer l = At(layer);
-			l.inTransition = true;
-			l.transition = new AnimatorTransitionInfo { _userNameHash = StringToHash(userName) };
-			l.next = State(nextTag, nextLength);
+			if (state == null) return new AnimatorStateInfo();
+			return new AnimatorStateInfo { _tagHash = StringToHash(state.tag), _nameHash = StringToHash(state.name), _length = state.length };
 		}
 
-		/// <summary>Host: the transition ends and its next state becomes the current one.</summary>
-		public void EndTransition(int layer)
+		static void Enter(Layer l, RuntimeAnimatorController.State state, RuntimeAnimatorController.Transition by)
 		{
-			Layer l = At(layer);
-			if (!l.inTransition) return;
-			l.current = l.next;
-			l.next = new AnimatorStateInfo();
-			l.inTransition = false;
+			l.current = state;
+			l.currentInfo = Info(state);
+			l.enteredBy = by;
+			l.transition = null;
+			l.next = null;
+		}
+
+		bool Holds(RuntimeAnimatorController.Transition t)
+		{
+			object v;
+			if (t == null || !_parameters.TryGetValue(StringToHash(t.when), out v)) return false;
+			if (v is bool) return (bool)v;
+			if (v is int) return (int)v != 0;
+			return (float)v != 0f;
+		}
+
+		RuntimeAnimatorController.State Find(Layer l, string stateName)
+		{
+			return l.data.states.Find(s => s.name == stateName);
 		}
 
 		internal void Advance(float deltaTime)
@@ -141,8 +205,26 @@ namespace UnityEngine
 			if (!enabled || runtimeAnimatorController == null) return;
 			foreach (Layer l in Layers)
 			{
-				if (l.current._length > 0f) l.current._normalizedTime += deltaTime * speed / l.current._length;
-				if (l.inTransition && l.next._length > 0f) l.next._normalizedTime += deltaTime * speed / l.next._length;
+				if (l.current == null) continue;
+				if (l.transition != null)
+				{
+					Enter(l, l.next, l.transition);
+					continue;
+				}
+				if (l.current.length > 0f) l.currentInfo._normalizedTime += deltaTime * speed / l.current.length;
+				if (Holds(l.enteredBy)) continue;
+
+				RuntimeAnimatorController.Transition start = l.data.transitions.Find(t => t.to != l.current.name && Holds(t));
+				if (start != null)
+				{
+					l.transition = start;
+					l.next = Find(l, start.to);
+				}
+				else if (!l.current.loop && l.currentInfo._normalizedTime >= 1f && l.current != l.data.states[0])
+				{
+					l.transition = new RuntimeAnimatorController.Transition { name = "", to = l.data.states[0].name };
+					l.next = l.data.states[0];
+				}
 			}
 		}
 	}
