@@ -205,7 +205,8 @@ public class Actor : MonoBehaviour
 
 	/// <summary>
 	/// Health drops by the damage less the _pDamageReduction share, and the character reacts to the
-	/// hit. At zero the actor dies: its character plays its death, after which the actor dies.
+	/// hit. At zero the actor dies: in a bonus level an enemy of the player's side counts a kill, and
+	/// its character plays its death, after which the actor dies.
 	/// </summary>
 	public void TakeDamage(float damage, DAMAGE_TYPE damageType, Vector3 point, Vector3 direction)
 	{
@@ -220,6 +221,8 @@ public class Actor : MonoBehaviour
 			return;
 
 		_isAlive = false;
+		if (GlobalInGameData._pIsMonitoringRank && ActorAllegiance.IsEnemy(_allegiance, ActorAllegiance._pPlayerAllegiance))
+			GlobalInGameData._pRankMonitor.OnEnemyKilled();
 		if (handler != null)
 			handler.Die();
 		else

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The build points the player has seen are the level's checkpoints. When the player's squad is
-/// lost, the player is taken to the latest checkpoint's build screen to rebuild it.
+/// lost, the player is taken to the latest checkpoint's build screen to rebuild it, or fails the
+/// mission when the currency buys nothing there.
 /// </summary>
 public class CheckpointMonitor
 {
@@ -58,6 +59,16 @@ public class CheckpointMonitor
 		{
 			if (_checkpoints[i] != null && !_checkpoints[i]._pEnemyOwned && _checkpoints[i]._pEnabled)
 			{
+				if (_checkpoints[i].GetLowestCost() > GlobalInGameData._pCurrency)
+				{
+					// A failed mission stops the player moving until the level is finished.
+					if (GlobalInGameData._pCanMove)
+					{
+						Debug.Log("CheckpointMonitor::Update - squad lost with nothing affordable at " + _checkpoints[i].name);
+						TutorialSystem.Instance.ChangeState(TutorialSystem.STATE.MISSION_FAILED);
+					}
+					return;
+				}
 				Debug.Log("CheckpointMonitor::Update - squad lost, rebuilding at " + _checkpoints[i].name);
 				_checkpoints[i].OnBuildPointClicked();
 				return;

@@ -123,6 +123,7 @@ public class BuildPointTests : BuildTest
 		behind.transform.position = new Vector3(2f, 0f, 5f);
 		Host.Step();
 		Assert.True(behind._pHasBeenSeen);
+		GlobalInGameData._pCurrency = behind.GetLowestCost();
 		CheckpointMonitor._pInstance.Update();
 		Assert.Equal("UnitBuildScreen", Flow.CurrentLocation);
 		Assert.Same(behind, GlobalInGameData._pCurrentBuildPoint);

@@ -227,6 +227,58 @@ public class TutorialSystemTests : PlayTest
 	}
 }
 
+public class RankAndCheckpointTests : PlayTest
+{
+	static void Kill(CHARACTER type, bool sith)
+	{
+		Create(type, 5f, sith).TakeDamage(100f, DAMAGE_TYPE.LAZER, Vector3.zero, Vector3.zero);
+	}
+
+	[Fact]
+	public void InABonusLevelEnemyDeathsCountKillsThatRaiseTheRankUpToTheLast()
+	{
+		GlobalInGameData._pRankPlayerCurrent = 3;
+		GlobalInGameData._pRankEnemiesKilled = 9;
+		GlobalInGameData._pRankEnemiesToKill = 10;
+		GlobalInGameData._pNewRankThisMission = true;
+		Kill(CHARACTER.BATTLE_DROID_LIGHT, true);
+		Assert.Equal(9, GlobalInGameData._pRankEnemiesKilled);
+
+		MonitorRank();
+		Assert.False(GlobalInGameData._pNewRankThisMission);
+		Kill(CHARACTER.CLONE_TROOPER, false);
+		Assert.Equal(9, GlobalInGameData._pRankEnemiesKilled);
+		Kill(CHARACTER.BATTLE_DROID_LIGHT, true);
+		Assert.Equal(4, GlobalInGameData._pRankPlayerCurrent);
+		Assert.True(GlobalInGameData._pNewRankThisMission);
+		Go("MiniLevel_Result");
+		Assert.Equal("New rank!", Text("RankTitle"));
+		Kill(CHARACTER.BATTLE_DROID_LIGHT, true);
+		Assert.Equal(1, GlobalInGameData._pRankEnemiesKilled);
+		Assert.Equal(10, GlobalInGameData._pRankEnemiesToKill);
+
+		GlobalInGameData._pRankPlayerCurrent = 9;
+		GlobalInGameData._pRankEnemiesKilled = 9;
+		Kill(CHARACTER.BATTLE_DROID_LIGHT, true);
+		Assert.Equal(9, GlobalInGameData._pRankPlayerCurrent);
+	}
+
+	[Fact]
+	public void ASquadLostWithNothingAffordableAtTheCheckpointFailsTheMission()
+	{
+		// A point first seen in play is a checkpoint.
+		BuildPoint checkpoint = MakePoint("checkpoint", new Vector3(0f, 0f, -40f), false);
+		Host.Step();
+		checkpoint.transform.position = new Vector3(2f, 0f, 5f);
+		GlobalInGameData._pCanMove = true;
+		Host.Step(2);
+		Assert.Equal(TutorialSystem.STATE.MISSION_FAILED, Tutorial._pState);
+		Assert.Equal("Game", Flow.CurrentLocation);
+		Host.Run(2.5f);
+		Assert.Equal("MissionSelect", Flow.CurrentLocation);
+	}
+}
+
 public class PauseAndMapTests : PlayTest
 {
 	[Fact]
