@@ -143,18 +143,16 @@ public class Brain
 		float distance = offset.magnitude;
 		Vector3 facing = target != null ? target.transform.position - actor.transform.position : offset;
 		facing.y = 0f;
+		if (facing.sqrMagnitude > 0f)
+			actor.transform.forward = facing;
 		if (distance <= stopWithin)
 		{
 			character.SetMotion(0f, 0f);
-			if (facing.sqrMagnitude > 0f)
-				actor.transform.forward = facing;
 			return;
 		}
 
 		Vector3 direction = offset / distance;
 		actor.transform.position += direction * Mathf.Min(character.moveSpeed * Time.deltaTime, distance - stopWithin);
-		if (facing.sqrMagnitude > 0f)
-			actor.transform.forward = facing;
 		Vector3 forward = actor.transform.forward;
 		float angle = (Mathf.Atan2(direction.x, direction.z) - Mathf.Atan2(forward.x, forward.z)) * Mathf.Rad2Deg;
 		character.SetMotion(1f, Mathf.Repeat(angle, 360f));
