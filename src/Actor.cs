@@ -80,7 +80,7 @@ public class Actor : MonoBehaviour
 		{
 			_brain.Update(this);
 		}
-		else if (_character != null && _character._pMecanimHandler.IsDeathAnimComplete())
+		else if (_character != null && _character._pIsPlayingDeath && _character._pMecanimHandler.IsDeathAnimComplete())
 		{
 			Die();
 		}
@@ -221,6 +221,7 @@ public class Actor : MonoBehaviour
 			return;
 
 		_isAlive = false;
+		_character.SetMotion(0f, 0f);
 		if (GlobalInGameData._pIsMonitoringRank && ActorAllegiance.IsEnemy(_allegiance, ActorAllegiance._pPlayerAllegiance))
 			GlobalInGameData._pRankMonitor.OnEnemyKilled();
 		if (handler != null)

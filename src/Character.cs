@@ -27,6 +27,7 @@ public class Character : MonoBehaviour
 	private GROUP _group = GROUP.INVALID_GROUP;
 	private float _rateOfFire;
 	private CharacterMecanimHandler _mecanimHandler;
+	private Animator _animator;
 	private CharacterTreads _treads;
 	private List<Weapon> _weapons = new List<Weapon>();
 
@@ -68,6 +69,15 @@ public class Character : MonoBehaviour
 	}
 
 	/// <summary>
+	/// True once its death has begun to play: the death state is entered a frame after the handler
+	/// asks for it.
+	/// </summary>
+	public bool _pIsPlayingDeath
+	{
+		get { return IsInBaseState("Death"); }
+	}
+
+	/// <summary>
 	/// The weapons the character holds: those on it and its children as it goes into play.
 	/// </summary>
 	public List<Weapon> _pWeapons
@@ -78,6 +88,7 @@ public class Character : MonoBehaviour
 	void Awake()
 	{
 		_mecanimHandler = GetComponentInChildren<CharacterMecanimHandler>();
+		_animator = GetComponentInChildren<Animator>();
 		_treads = GetComponentInChildren<CharacterTreads>();
 	}
 
@@ -87,13 +98,18 @@ public class Character : MonoBehaviour
 		_weapons.AddRange(GetComponentsInChildren<Weapon>());
 	}
 
+	private bool IsInBaseState(string tag)
+	{
+		return _animator != null && !_animator.IsInTransition(0) && _animator.GetCurrentAnimatorStateInfo(0).IsTag(tag);
+	}
+
 	/// <summary>
 	/// A swing sweeps the blades through what is in reach: a melee weapon's trigger is live only
-	/// while an attack plays, so each swing meets its target anew.
+	/// while an attack plays, not a hit reaction or a death, so each swing meets its target anew.
 	/// </summary>
 	void Update()
 	{
-		bool attacking = _pAnimIsPlayingOneShot;
+		bool attacking = IsInBaseState("OneShot");
 		foreach (Weapon weapon in _weapons)
 		{
 			if (weapon is WeaponMelee && weapon.collider != null)

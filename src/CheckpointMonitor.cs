@@ -59,7 +59,10 @@ public class CheckpointMonitor
 		{
 			if (_checkpoints[i] != null && !_checkpoints[i]._pEnemyOwned && _checkpoints[i]._pEnabled)
 			{
-				if (_checkpoints[i].GetLowestCost() > GlobalInGameData._pCurrency)
+				// The build screen's price: the base price times the inflation since the level began.
+				float costInflation = (_checkpoints[i].costOverTime * (Time.time - GlobalInGameData._pLevelStartTime)) / 60.0f;
+				int lowestCost = _checkpoints[i].GetLowestCost();
+				if (Mathf.Max(lowestCost, lowestCost * Mathf.RoundToInt(costInflation)) > GlobalInGameData._pCurrency)
 				{
 					// A failed mission stops the player moving until the level is finished.
 					if (GlobalInGameData._pCanMove)

@@ -90,6 +90,21 @@ public class BrainTests : CombatTest
 	}
 
 	[Fact]
+	public void AUnitKilledAfterSecondsInPlayPlaysItsDeathThroughBeforeItIsFreed()
+	{
+		Actor droid = Hold(Create(CHARACTER.BATTLE_DROID_LIGHT, 0f, true));
+		Animator animator = droid._pCharacter.GetComponentInChildren<Animator>();
+		Host.Run(2f);
+		droid.TakeDamage(100f, DAMAGE_TYPE.LAZER, Vector3.zero, Vector3.zero);
+		Host.Step(2);
+		Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsTag("Death"));
+		Host.Run(0.9f);
+		Assert.NotEqual(GameDefines._cInvalidId, droid._pIdActor);
+		Host.Run(0.2f);
+		Assert.Equal(GameDefines._cInvalidId, droid._pIdActor);
+	}
+
+	[Fact]
 	public void TheRancorRoarsOnItsSecondAttack()
 	{
 		Actor rancor = Create(CHARACTER.RANCOR, 0f, true);

@@ -264,13 +264,17 @@ public class RankAndCheckpointTests : PlayTest
 	}
 
 	[Fact]
-	public void ASquadLostWithNothingAffordableAtTheCheckpointFailsTheMission()
+	public void ASquadLostWithNothingAffordableAtTheCheckpointsInflatedPricesFailsTheMission()
 	{
 		// A point first seen in play is a checkpoint.
 		BuildPoint checkpoint = MakePoint("checkpoint", new Vector3(0f, 0f, -40f), false);
 		Host.Step();
 		checkpoint.transform.position = new Vector3(2f, 0f, 5f);
 		GlobalInGameData._pCanMove = true;
+		// Five minutes in, prices have doubled: the base price is no longer enough.
+		checkpoint.costOverTime = 0.5f;
+		GlobalInGameData._pLevelStartTime = Time.time - 300f;
+		GlobalInGameData._pCurrency = checkpoint.GetLowestCost();
 		Host.Step(2);
 		Assert.Equal(TutorialSystem.STATE.MISSION_FAILED, Tutorial._pState);
 		Assert.Equal("Game", Flow.CurrentLocation);

@@ -188,7 +188,8 @@ public class SpawnControllerTests : LevelTest
 		Assert.Equal(new float[] { 0f, 4f, 0f, 4f }, actors.ConvertAll(a => a.transform.position.x).ToArray());
 
 		actors[0].TakeDamage(100f, DAMAGE_TYPE.LAZER, Vector3.zero, Vector3.zero);
-		Host.Run(1f);
+		// Its death plays through before the spawner hears of it.
+		Host.Run(2.2f);
 		Assert.Equal(4, spawner.GetNumUnitsSpawned());
 		Assert.Equal(0, spawner.GetNumUnitsLeftToSpawn());
 		Assert.False(spawner.IsActive());

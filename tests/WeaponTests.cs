@@ -192,6 +192,21 @@ public class WeaponMeleeTests : CombatTest
 		_saber.SetUpImpactSoundsFromData(ref none);
 		Assert.Equal(new string[] { "Lightsaber_ClashShort" }, _saber._impactSounds);
 	}
+
+	[Fact]
+	public void TheBladeIsLiveOnlyWhileAnAttackPlaysNotWhileItsHolderIsHit()
+	{
+		Actor droid = Hold(Create(CHARACTER.BATTLE_DROID_LIGHT, 1f, true));
+		for (int i = 0; i < 3; ++i)
+		{
+			_yoda.TakeDamage(1f, DAMAGE_TYPE.LAZER, Vector3.zero, Vector3.zero);
+			Host.Run(0.5f);
+		}
+		Assert.Equal(6f, Health(droid));
+		_yoda._pCharacter._pMecanimHandler.TriggerOneShot(1);
+		Host.Run(0.5f);
+		Assert.True(Health(droid) < 6f);
+	}
 }
 
 public class PickupTests : CombatTest

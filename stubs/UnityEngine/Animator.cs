@@ -3,7 +3,7 @@
 // transitions into them, each taken when its parameter is non-zero. A transition lasts one frame;
 // a state entered by a transition holds while that transition's parameter does, and a non-looping
 // state that has played through goes back to its layer's first state. Time advances the states'
-// normalized time; nothing is animated.
+// normalized time; nothing is animated. Activating its object starts it over.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml.Linq;
@@ -198,6 +198,13 @@ namespace UnityEngine
 		RuntimeAnimatorController.State Find(Layer l, string stateName)
 		{
 			return l.data.states.Find(s => s.name == stateName);
+		}
+
+		/// <summary>Back to each layer's first state and every parameter's default, as on activation.</summary>
+		internal void Restart()
+		{
+			_parameters.Clear();
+			_layers = null;
 		}
 
 		internal void Advance(float deltaTime)

@@ -32,13 +32,14 @@ namespace UnityEngine
 
 		#region Lifecycle
 		// Awake and OnEnable for every script that is now active under go, as the engine does when
-		// an object is created or activated.
+		// an object is created or activated; its animators start over.
 		public static void Awaken(GameObject go)
 		{
 			if (!go.activeInHierarchy) return;
 			foreach (Component c in go._components.ToArray())
 			{
 				if (!go.activeInHierarchy) return;
+				if (c is Animator) ((Animator)c).Restart();
 				AwakenComponent(c);
 			}
 			foreach (Transform child in go.transform)
