@@ -381,6 +381,16 @@ public class BuildPoint : MonoBehaviour
 		return minCost;
 	}
 	
+	/// <summary>
+	/// A base price as the build screen charges it now: times the whole-number inflation since the
+	/// level began, never below the base price.
+	/// </summary>
+	public int GetInflatedCost(int cost)
+	{
+		float costInflation = (costOverTime * (Time.time - GlobalInGameData._pLevelStartTime)) / 60.0f;
+		return Mathf.Max(cost, cost * Mathf.RoundToInt(costInflation));
+	}
+	
 	private void FindSpawnController()
 	{
 		// set up spawn controller for use with our point

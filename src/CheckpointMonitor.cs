@@ -59,10 +59,7 @@ public class CheckpointMonitor
 		{
 			if (_checkpoints[i] != null && !_checkpoints[i]._pEnemyOwned && _checkpoints[i]._pEnabled)
 			{
-				// The build screen's price: the base price times the inflation since the level began.
-				float costInflation = (_checkpoints[i].costOverTime * (Time.time - GlobalInGameData._pLevelStartTime)) / 60.0f;
-				int lowestCost = _checkpoints[i].GetLowestCost();
-				if (Mathf.Max(lowestCost, lowestCost * Mathf.RoundToInt(costInflation)) > GlobalInGameData._pCurrency)
+				if (_checkpoints[i].GetInflatedCost(_checkpoints[i].GetLowestCost()) > GlobalInGameData._pCurrency)
 				{
 					// A failed mission stops the player moving until the level is finished.
 					if (GlobalInGameData._pCanMove)

@@ -715,11 +715,9 @@ public class ScreenControllerUnitBuildScreen : ScreenController
             // 5 minutes, costInflation is 2.5, and RoundToInt gives 2, so the base price is
             // doubled. Below 0.5 it rounds to 0 and Max keeps the base price, so the price never
             // drops under purchaseValue.
-            float costInflation = (GlobalInGameData._pCurrentBuildPoint.costOverTime * (Time.time - GlobalInGameData._pLevelStartTime)) / 60.0f;
-            int inflatedCost = GlobalDefines.GameDefines._cCharacterData[(int)charSlotUsage[i]].purchaseValue;
             // The multiplier is rounded to a whole number before multiplying, so prices move in
             // whole multiples of the base price (1x, 2x, 3x), never fractional steps.
-            inflatedCost = Mathf.Max(inflatedCost, inflatedCost * Mathf.RoundToInt(costInflation));
+            int inflatedCost = GlobalInGameData._pCurrentBuildPoint.GetInflatedCost(GlobalDefines.GameDefines._cCharacterData[(int)charSlotUsage[i]].purchaseValue);
 
             unitCostLabels[i].textid = inflatedCost.ToString();
 
