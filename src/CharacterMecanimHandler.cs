@@ -339,9 +339,6 @@ public class CharacterMecanimHandler : MonoBehaviour
 		if (triggerOneShotAnimation != 0)
 		{
 			_animator.SetInteger("OneShotAnim", triggerOneShotAnimation);
-			// Update has consumed the request, so the next EnterOneShot transition may zero the
-			// parameter and avoid replaying.
-			oneShotRequested = false;
 		}
 
 		_animator.SetBool("DeathAnim", deathAnim);
@@ -362,6 +359,9 @@ public class CharacterMecanimHandler : MonoBehaviour
 				}
 			}
 		}
+		// Update has consumed the request, so the next EnterOneShot transition may zero the
+		// parameter and avoid replaying.
+		oneShotRequested = false;
 
 		// When off, BespokeLoopingAnim is never written, so the Animator keeps whatever value it
 		// had.

@@ -65,6 +65,23 @@ public class CharacterMecanimHandlerTests : EngineTest
 	}
 
 	[Fact]
+	public void AOneShotAskedForDuringAnEarlierOneShotsTransitionStillPlays()
+	{
+		_handler.TriggerOneShot(1);
+		Host.Step();
+		Assert.True(_animator.GetAnimatorTransitionInfo(0).IsUserName("EnterOneShot"));
+		_handler.TriggerOneShot(2);
+		Host.Step();
+		Assert.Equal(2, _animator.GetInteger("OneShotAnim"));
+
+		Host.Step(2);
+		Assert.Equal(0, _handler.triggerOneShotAnimation);
+		Assert.True(_animator.GetCurrentAnimatorStateInfo(0).IsTag("OneShot"));
+		Host.Run(0.6f);
+		Assert.False(_handler.IsPlayingOneShotAnim(true));
+	}
+
+	[Fact]
 	public void ReadyToFireWhenTheFiringLayerCrossesAShotTimeEvenAcrossALoop()
 	{
 		_handler.firingAnimationShotTimes = new float[] { 0.5f, 0.95f };

@@ -1,8 +1,9 @@
 // Stand-in for the game engine's Animator: the least state machine the game's animation driving
 // needs. A controller asset lists each layer's states (name, tag, length, looping) and the
 // transitions into them, each taken when its parameter is non-zero. A transition lasts one frame;
-// a state entered by a transition holds while that transition's parameter does, and a non-looping
-// state that has played through goes back to its layer's first state. Time advances the states'
+// a state entered by a transition holds while that transition's parameter does, unless the
+// transition may re-enter its own state (self), and a non-looping state that has played through
+// goes back to its layer's first state. Time advances the states'
 // normalized time; nothing is animated. Activating its object starts it over.
 using System.Collections.Generic;
 using System.Globalization;
@@ -25,6 +26,7 @@ namespace UnityEngine
 			public string name;
 			public string to;
 			public string when;
+			public bool self;
 		}
 
 		internal class Layer
@@ -54,7 +56,7 @@ namespace UnityEngine
 				}
 				foreach (XElement t in l.Elements("transition"))
 				{
-					layer.transitions.Add(new Transition { name = (string)t.Attribute("name") ?? "", to = (string)t.Attribute("to"), when = (string)t.Attribute("when") });
+					layer.transitions.Add(new Transition { name = (string)t.Attribute("name") ?? "", to = (string)t.Attribute("to"), when = (string)t.Attribute("when"), self = (string)t.Attribute("self") == "true" });
 				}
 				_layers.Add(layer);
 			}
@@ -219,9 +221,9 @@ namespace UnityEngine
 					continue;
 				}
 				if (l.current.length > 0f) l.currentInfo._normalizedTime += deltaTime * speed / l.current.length;
-				if (Holds(l.enteredBy)) continue;
+				if (Holds(l.enteredBy) && !l.enteredBy.self) continue;
 
-				RuntimeAnimatorController.Transition start = l.data.transitions.Find(t => t.to != l.current.name && Holds(t));
+				RuntimeAnimatorController.Transition start = l.data.transitions.Find(t => (t.to != l.current.name || t.self) && Holds(t));
 				if (start != null)
 				{
 					l.transition = start;
