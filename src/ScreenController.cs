@@ -338,7 +338,7 @@ public abstract class ScreenController : MonoBehaviour
 		    }
         }
         
-        if( _legoSignInButton != null )
+        if( _legoSignInButton != null && Facades< UserAccountFacade >.Instance != null )
         {
 		    _legoSignInButton.active		= Facades< UserAccountFacade >.Instance.isSignedIn == false && GlobalInGameData._pUseLegoId;
 		    _legoSignInButton.interactive	= Facades< UserAccountFacade >.Instance.isSignedIn == false && GlobalInGameData._pUseLegoId;

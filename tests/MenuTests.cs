@@ -37,6 +37,15 @@ public class ScreenControllerTests : MenuTest
 	}
 
 	[Fact]
+	public void WithNoSignInServiceAScreenWithASignInButtonStillSetsUp()
+	{
+		Facades<UserAccountFacade>.Instance = null;
+		Go("MainMenu");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal("The Jedi campaign", Text("Title"));
+	}
+
+	[Fact]
 	public void BackGoesBackAndAPopUpHidesItsElements()
 	{
 		Go("MainMenu");
