@@ -130,11 +130,11 @@ public class ScreenControllerMiniMissionSelect : ScreenController
         }
         if (_comingSoonBonus4 != null)
         {
-            _comingSoonBonus4.active = GlobalDefines.GameDefines.IsPlanetImplemented(GlobalDefines.PLANET.GEONOSIS);
+            _comingSoonBonus4.active = !GlobalDefines.GameDefines.IsPlanetImplemented(GlobalDefines.PLANET.GEONOSIS);
         }
         if (_comingSoonBonus5 != null)
         {
-            _comingSoonBonus5.active = GlobalDefines.GameDefines.IsPlanetImplemented(GlobalDefines.PLANET.CORUSCANT2);
+            _comingSoonBonus5.active = !GlobalDefines.GameDefines.IsPlanetImplemented(GlobalDefines.PLANET.CORUSCANT2);
         }
 
         if (_rankImagesCurrent != null)

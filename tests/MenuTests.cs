@@ -249,6 +249,7 @@ public class BonusMenuTests : MenuTest
 		Assert.Equal("Grand Master", Text("CurrentRank"));
 		Assert.True(Shown("Rank9"));
 		Assert.False(Shown("Rank1"));
+		Assert.True(Shown("ComingSoonBonus4"));
 		Assert.Equal("C", Text("Bonus3Letter"));
 		Assert.True(Shown("Bonus2Locked"));
 		Assert.False(Element("Bonus2").isInteractive);
