@@ -52,6 +52,8 @@ public class ScreenControllerMissionSelect : ScreenController
         // Cleared on each entry so an arena request from an earlier visit does not take over
         // OnScreenLeave.
         _combatArenaRequested = false;
+        // No mission is picked yet on this visit.
+        _missionSelected = -1;
         // Works on a local copy of the planet index; it is written back to the global only when
         // the screen is left.
         _currentPlanetIndex = GlobalInGameData._pCurrentPlanetIndex;
@@ -200,6 +202,11 @@ public class ScreenControllerMissionSelect : ScreenController
         }
 
         GlobalInGameData._pCurrentPlanetIndex = _currentPlanetIndex;
+        // Leaving without a pick (back) keeps the current mission and the saved last level.
+        if (_missionSelected < 0)
+        {
+            return;
+        }
         GlobalInGameData._pCurrentMission = (GlobalDefines.MISSION)_missionSelected;
         // The level name is indexed by the MISSION value, so _missionSelected must hold a valid
         // mission index.

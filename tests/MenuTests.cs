@@ -232,9 +232,16 @@ public class MissionSelectTests : MenuTest
 		Assert.Equal("Loading", Flow.CurrentLocation);
 		Assert.Equal(MISSION.BONUS_2, GlobalInGameData._pCurrentMission);
 
+		// Back from a visit with no pick keeps the saved last level.
+		Value last = new Value(null, string.Empty);
+		last.setNumber((float)MISSION.CORUSCANT_2);
+		GlobalInGameData._pGameDataFacade.ManageGameData(true, GameDataFacade.DATA_PARAM.PLAYER_JEDI_LAST_LVL_ID, ref last);
 		Go("MissionSelect");
 		Click("Back");
 		Assert.Equal("MainMenu", Flow.CurrentLocation);
+		Assert.Equal(MISSION.BONUS_2, GlobalInGameData._pCurrentMission);
+		GlobalInGameData._pGameDataFacade.ManageGameData(false, GameDataFacade.DATA_PARAM.PLAYER_JEDI_LAST_LVL_ID, ref last);
+		Assert.Equal((float)MISSION.CORUSCANT_2, last.getNumber());
 	}
 }
 
