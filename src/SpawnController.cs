@@ -295,8 +295,9 @@ public class SpawnController : MonoBehaviour
 					if(otherSpawners[i] != null)
 					{
 						// Another spawner counts as done only once it has initialised, has nothing
-						// left to spawn and has no live units. Null entries are skipped.
-						if(otherSpawners[i].GetNumUnitsLeftToSpawn() > 0 || 
+						// left to spawn (an endless one, -1, never is) and has no live units. Null
+						// entries are skipped.
+						if(otherSpawners[i].GetNumUnitsLeftToSpawn() != 0 || 
 						   otherSpawners[i].GetNumUnitsSpawned() != 0 || 
 						   !otherSpawners[i].HasInitialised())
 						{

@@ -239,6 +239,19 @@ public class SpawnControllerTests : LevelTest
 	}
 
 	[Fact]
+	public void WaitsForItsOtherSpawnersAndAnEndlessOneIsNeverDone()
+	{
+		SpawnController endless = Spawner(1, Point(0f, 0f, 0));
+		endless.maxUnitsToSpawn = -1;
+		SpawnController waiting = Spawner(1, Point(4f, 0f));
+		waiting.canOnlySpawnIfOthersDone = true;
+		waiting.otherSpawners = new SpawnController[] { endless };
+		Host.Run(2f);
+		Assert.Equal(0, endless.GetNumUnitsSpawned());
+		Assert.Equal(0, waiting.GetNumUnitsSpawned());
+	}
+
+	[Fact]
 	public void GivesBehavioursAndBuffsCountsADeathAndRefusesAnEndlessStream()
 	{
 		PathNodeGroup path = Spawn<PathNodeGroup>("path");
