@@ -892,10 +892,8 @@ public class ScreenControllerUnitBuildScreen : ScreenController
         {
             case 0:
                 {
-                    // This check uses the uninflated purchaseValue, while BuildUnit checks
-                    // _currentCosts. Once inflation applies, a plus button can look enabled even
-                    // though BuildUnit would return without building.
-                    if (GlobalInGameData._pCurrency < GlobalDefines.GameDefines._cCharacterData[(int)charSlotUsage[0]].purchaseValue)
+                    // The check uses the inflated price, as BuildUnit charges it.
+                    if (GlobalInGameData._pCurrency < GlobalInGameData._pCurrentBuildPoint.GetInflatedCost(GlobalDefines.GameDefines._cCharacterData[(int)charSlotUsage[0]].purchaseValue))
                         disablePlusButton(plusButton_Slot1);
                     else
                         enablePlusButton(plusButton_Slot1);
@@ -904,7 +902,7 @@ public class ScreenControllerUnitBuildScreen : ScreenController
                 }
             case 1:
                 {
-                    if (GlobalInGameData._pCurrency < GlobalDefines.GameDefines._cCharacterData[(int)charSlotUsage[1]].purchaseValue)
+                    if (GlobalInGameData._pCurrency < GlobalInGameData._pCurrentBuildPoint.GetInflatedCost(GlobalDefines.GameDefines._cCharacterData[(int)charSlotUsage[1]].purchaseValue))
                         disablePlusButton(plusButton_Slot2);
                     else
                         enablePlusButton(plusButton_Slot2);
@@ -913,7 +911,7 @@ public class ScreenControllerUnitBuildScreen : ScreenController
                 }
             case 2:
                 {
-                    if (GlobalInGameData._pCurrency < GlobalDefines.GameDefines._cCharacterData[(int)charSlotUsage[2]].purchaseValue)
+                    if (GlobalInGameData._pCurrency < GlobalInGameData._pCurrentBuildPoint.GetInflatedCost(GlobalDefines.GameDefines._cCharacterData[(int)charSlotUsage[2]].purchaseValue))
                         disablePlusButton(plusButton_Slot3);
                     else
                         enablePlusButton(plusButton_Slot3);
