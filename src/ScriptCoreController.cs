@@ -92,6 +92,8 @@ public class ScriptCoreController : MonoBehaviour
 				}
 			}
 			
+			// The planet finished, before a new unlock moves the player on.
+			GlobalDefines.PLANET finishedPlanet = GlobalInGameData._pCurrentPlanet;
 			// Check for unlocking new planets
 			bool wasPlanetUnlockedBefore = GlobalInGameData._pGameDataFacade.IsPlanetUnlocked(GlobalInGameData._pCurrentPlanet + 1, GlobalDefines.ALLEGIANCE.USE_DEFAULT);
 
@@ -165,7 +167,7 @@ public class ScriptCoreController : MonoBehaviour
 
             Facades<TrackingFacade>.Instance.LogCustomMetric("EndMission");
             Facades<TrackingFacade>.Instance.setMetricData("stars", newStars.ToString());
-            Facades<TrackingFacade>.Instance.LogCustomMetric(complete + GlobalInGameData._pCurrentPlanet);
+            Facades<TrackingFacade>.Instance.LogCustomMetric(complete + finishedPlanet);
 		}
 
         if (!_isLevelRestarting && !GlobalInGameData._pIsMonitoringRank)
