@@ -253,9 +253,8 @@ public class Ammo: MonoBehaviour
 			_lifeDisplacementSqrd = _hitInfo.distance * _hitInfo.distance;
 			if (gameObject.collider != null)
 			{
-                // Stops the shot short of the hit point by half its collider's z extent, and the
-                // subtraction is done on squared values.
-                _lifeDisplacementSqrd -= gameObject.collider.bounds.extents.z * 0.5f * (gameObject.collider.bounds.extents.z * 0.5f);
+                // Stops the shot short of the hit point by half its collider's z extent.
+                _lifeDisplacementSqrd = (_hitInfo.distance - gameObject.collider.bounds.extents.z * 0.5f) * (_hitInfo.distance - gameObject.collider.bounds.extents.z * 0.5f);
 			}
 
 			if (GlobalDefines.GameDefines.IsActorLayer(_hitInfo.collider.gameObject.layer))
@@ -352,7 +351,7 @@ public class Ammo: MonoBehaviour
 		// Random yaw spread of up to 10 degrees either way in rank mode, otherwise 20.
 		float cone = GlobalInGameData._pIsMonitoringRank ? 10.0f : _cReflectedAccuracyCone;
 		float rand = Random.Range(-cone, cone);
-		transform.Rotate(transform.up, rand);
+		transform.Rotate(Vector3.up, rand);
 
 		// set the params
 		_initialPos = transform.position;

@@ -187,9 +187,11 @@ public class BuildPoint : MonoBehaviour
 			// Starts as seen if already in view, so no checkpoint notice is sent for it.
 			_hasBeenShownOnScreen = GlobalInGameData._pActiveCamera.IsInViewport(ref _boundsCenter);
 		}
-		// OnEnable runs before Start, so the list already has this point; Add here makes a second
-		// entry.
-		_buildPoints.Add(this);
+		// OnEnable runs before Start, so the list usually has this point already.
+		if (!_buildPoints.Contains(this))
+		{
+			_buildPoints.Add(this);
+		}
 	}
 	
 	void Update()

@@ -75,6 +75,7 @@ public class SplashScreen : MonoBehaviour
 	{
 		if (Instance == this)
 			Instance = null;
+		Destroy(backgroundTexture);
 	}
 	
 	public void DestroySplashScreen()
