@@ -254,7 +254,8 @@ public class Ammo: MonoBehaviour
 			if (gameObject.collider != null)
 			{
                 // Stops the shot short of the hit point by half its collider's z extent.
-                _lifeDisplacementSqrd = (_hitInfo.distance - gameObject.collider.bounds.extents.z * 0.5f) * (_hitInfo.distance - gameObject.collider.bounds.extents.z * 0.5f);
+                float stopDistance = _hitInfo.distance - gameObject.collider.bounds.extents.z * 0.5f;
+                _lifeDisplacementSqrd = stopDistance * stopDistance;
 			}
 
 			if (GlobalDefines.GameDefines.IsActorLayer(_hitInfo.collider.gameObject.layer))

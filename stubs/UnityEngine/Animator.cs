@@ -3,8 +3,8 @@
 // transitions into them, each taken when its parameter is non-zero. A transition lasts one frame;
 // a state entered by a transition holds while that transition's parameter does, unless the
 // transition may re-enter its own state (self), and a non-looping state that has played through
-// goes back to its layer's first state. Time advances the states'
-// normalized time; nothing is animated. Activating its object starts it over.
+// goes back to its layer's first state. Time advances the states' normalized time; nothing is
+// animated. Activating its object starts it over.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml.Linq;
