@@ -31,7 +31,7 @@ public class SplashScreen : MonoBehaviour
 			// Picks the image whose aspect ratio is closest to the screen's. On a 1920x1080 screen
 			// (1.78), a 1920x1080 image beats a 1024x768 one (1.33). The search stops once the
 			// current pick is within 0.01.
-			float aspect = (float)Screen.width / (float)Screen.height;
+			float aspect = (float)Screen.width / Screen.height;
 			splashImage = splashImages[0];
 			if (splashImages.Length > 1)
 			{
@@ -41,15 +41,15 @@ public class SplashScreen : MonoBehaviour
 					if ( splashImages[i] == null )
 						continue;
 
-					float baseDiff = ((float)splashImage.width / (float)splashImage.height);
-					float compareDiff = ((float)splashImages[i].width / (float)splashImages[i].height);
+					float baseAspect = ((float)splashImage.width / splashImage.height);
+					float compareAspect = ((float)splashImages[i].width / splashImages[i].height);
 					
-					diff = Mathf.Abs( (float)baseDiff - (float)aspect );
+					diff = Mathf.Abs( baseAspect - aspect );
 					// I'm arbitrarily stopping the search when the diff is so close.
 					if ( diff <= 0.01f )
 						break;
 					
-					float compDiff = Mathf.Abs( (float)compareDiff - (float)aspect );
+					float compDiff = Mathf.Abs( compareAspect - aspect );
 					if ( diff > compDiff )
 						splashImage = splashImages[i];
 				}
@@ -90,8 +90,8 @@ public class SplashScreen : MonoBehaviour
 	/// </summary>
 	void calculateDisplayRect()
 	{
-		float aspect = ((float)splashImage.width/(float)splashImage.height);
-		float screenAspect = (float)Screen.width/(float)Screen.height;
+		float aspect = ((float)splashImage.width/splashImage.height);
+		float screenAspect = (float)Screen.width/Screen.height;
 		
 		// if the image is wider than the screen.
 		if(screenAspect > aspect)

@@ -101,8 +101,7 @@ namespace GlobalDefines
 		//Vector3 Consts
 		static public Vector3 _globalDummyVec3 = Vector3.zero;
 		/// <summary>
-		/// These offsets are fixed in world axes, not relative to the build point's rotation, as
-		/// far as this file shows.
+		/// These offsets are fixed in world axes, not relative to the build point's rotation.
 		/// </summary>
 		public static readonly Vector3 _cBuildPointOffset_Camera = new Vector3(4f, 0f, -5.3f);
 		public static readonly Vector3 _cBuildPointOffset_SpawnPoint = new Vector3(-0.5f, 0f, -5f);
@@ -151,8 +150,8 @@ namespace GlobalDefines
 			),
 			new CharacterData(
 				"akbar", 
-				_cLayerActor,
-				_cLayerActor,
+				10,
+				10,
 				5,
 				1, 
 				"Akbar", 
@@ -161,8 +160,8 @@ namespace GlobalDefines
 			),
 			new CharacterData(
 				"anakin", 
-				_cLayerActor,
-				_cLayerActor,
+				10,
+				10,
 				5,//drop count
 				1, 
 				"Anakin", 
@@ -241,8 +240,8 @@ namespace GlobalDefines
 			),
 			new CharacterData(
 				"dooku", 
-				_cLayerActor,
-				_cLayerActor,
+				10,
+				10,
 				5,//drop count
 				1, 
 				"Count_Dooku", 
@@ -251,8 +250,8 @@ namespace GlobalDefines
 			),
 			new CharacterData(
 				"gamGuard", 
-				_cLayerActor,
-				_cLayerActor,
+				10,
+				10,
 				1,//drop count
 				_cLayerActor,
 				"Gam_Guard",
@@ -281,8 +280,8 @@ namespace GlobalDefines
 			),
 			new CharacterData(
 				"poggle", 
-				_cLayerActor,
-				_cLayerActor,
+				10,
+				10,
 				5,//drop count
 				1, 
 				"Poggle", 
@@ -291,8 +290,8 @@ namespace GlobalDefines
 			),
 			new CharacterData(
 				"rex", 
-				_cLayerActor,
-				_cLayerActor,
+				10,
+				10,
 				5,//drop count
 				1, 
 				"Rex", 
@@ -301,8 +300,8 @@ namespace GlobalDefines
 			),
 			new CharacterData(
 				"threepio", 
-				_cLayerActor,
-				_cLayerActor,
+				10,
+				10,
 				5,//drop count
 				1, 
 				"Threepio", 
@@ -311,8 +310,8 @@ namespace GlobalDefines
 			),
 			new CharacterData(
 				"tiePilot", 
-				_cLayerActor,
-				_cLayerActor,
+				10,
+				10,
 				5,//drop count
 				5, 
 				"Tie_Pilot", 
@@ -341,8 +340,8 @@ namespace GlobalDefines
 			),
 			new CharacterData(
 				"z95Pilot", 
-				_cLayerActor,
-				_cLayerActor,
+				10,
+				10,
 				5,//drop count
 				5, 
 				"Z95_Pilot", 
@@ -361,8 +360,8 @@ namespace GlobalDefines
 			),
 			new CharacterData(
 				"at_st",
-				_cLayerActor,//sell
-				_cLayerActor,//purchase
+				10,//sell
+				10,//purchase
 				5,//16 x 16 sheet num
 				_cLayerActor,//layer
 				"AT_ST",//prefab name
@@ -371,8 +370,8 @@ namespace GlobalDefines
 			),
 			new CharacterData(
 				"rancor",
-				_cLayerActor,
-				_cLayerActor,
+				10,
+				10,
 				5,//drop count
 				1, 
 				"Rancor", 
@@ -401,8 +400,8 @@ namespace GlobalDefines
 			),
 			new CharacterData(
 				"grevious", 
-				_cLayerActor, 
-				_cLayerActor,
+				10, 
+				10,
 				5, 
 				1, 
 				"General_Grevious", 
@@ -411,8 +410,8 @@ namespace GlobalDefines
 			),
 			new CharacterData(
 				"umbranHeavyCannon",
-				_cLayerActor,//sell
-				_cLayerActor,//purchase
+				10,//sell
+				10,//purchase
 				5,//16 x 16 sheet num
 				_cLayerActor,//layer
 				"UHC",//prefab name
@@ -548,8 +547,8 @@ namespace GlobalDefines
 			),
 			new CharacterData(
 				"jabba",
-				_cLayerActor,//sell
-				_cLayerActor,//purchase
+				10,//sell
+				10,//purchase
 				5,//16 x 16 sheet num
 				1,//layer
 				"Jabba",//prefab name
@@ -588,8 +587,8 @@ namespace GlobalDefines
 			),
 			new CharacterData(
 				"watto",
-				_cLayerActor,//sell
-				_cLayerActor,//purchase
+				10,//sell
+				10,//purchase
 				5,//16 x 16 sheet num
 				1,//layer
 				"Watto",//prefab name
@@ -1255,7 +1254,7 @@ namespace GlobalDefines
 				}
 			}
 			// Characters not listed above, such as DUMMY_XWING, COLLATERAL_02 to 04 and the later
-			// additions like HH87_STARHOPPER if present in the enum, land here. They log an error
+			// additions like HH87_STARHOPPER, land here. They log an error
 			// and get INVALID_GROUP.
 			Debug.LogError("GameDefines::GetGroupTypeFromCharacterType - unknown character type, invalid result will be returned. Character: " + characterType.ToString());
 			return GROUP.INVALID_GROUP;
@@ -1600,9 +1599,9 @@ namespace GlobalDefines
 		//looks up and returns a mission via the name of its enum value
 		public static MISSION GetMissionTypeFromMissionEnumName(string enumNameString)
 		{
-			// The loop bound of 20 matches the count of entries in _cMissionLevelNames; an enum
-			// name whose value is 20 or above is never matched and gives NO_MISSION.
-			for(int i = 0; i < 20; ++i)
+			// The loop bound, NUM_MISSIONS (20), matches the count of entries in _cMissionLevelNames;
+			// an enum name whose value is 20 or above is never matched and gives NO_MISSION.
+			for(int i = 0; i < (int)MISSION.NUM_MISSIONS; ++i)
 			{
 				if(enumNameString == ((MISSION)i).ToString())
 				{
