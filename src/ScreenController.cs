@@ -60,7 +60,7 @@ public abstract class ScreenController : MonoBehaviour
                 return _element_Ed.OnGetAnimParametric();
             }
             
-            return( 98989896.0f );
+            return( GlobalDefines.GameDefines._cInvalidFloat );
         }
         
         internal bool GetAnimPlaying()
@@ -116,7 +116,7 @@ public abstract class ScreenController : MonoBehaviour
         public GUIEd_Object						_letterText_Ed;
         public GUIEd_Object						_lockedIcon_Ed;
         
-        public GlobalDefines.MISSION[]			_missionToLaunch    = new GlobalDefines.MISSION[ 4 ];
+        public GlobalDefines.MISSION[]			_missionToLaunch    = new GlobalDefines.MISSION[ (int)GlobalDefines.PLANET.NUM_PLANETS ];
         
         internal bool							_unlocked;
         internal GUIObject						_wholeButton;

@@ -101,7 +101,7 @@ public class ScreenControllerMiniGameBrief : ScreenController
             // avoids dividing by zero.
             if (GlobalInGameData._pRankEnemiesKilled != 0 && GlobalInGameData._pRankEnemiesToKill != 0)
             {
-                percent = (float)GlobalInGameData._pRankEnemiesKilled / (float)GlobalInGameData._pRankEnemiesToKill;
+                percent = (float)GlobalInGameData._pRankEnemiesKilled / GlobalInGameData._pRankEnemiesToKill;
             }
             // The bar is interpolated toward the next rank. Example: currentx 0 and 5 of 10 kills
             // gives 0.079 + (0.170 - 0.079) * 0.5 = 0.1245.

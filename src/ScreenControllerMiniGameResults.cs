@@ -121,7 +121,7 @@ public class ScreenControllerMiniGameResults : ScreenController
             float percent = 0.0f;
             if (GlobalInGameData._pRankEnemiesKilled != 0 && GlobalInGameData._pRankEnemiesToKill != 0)
             {
-                percent = (float)GlobalInGameData._pRankEnemiesKilled / (float)GlobalInGameData._pRankEnemiesToKill;
+                percent = (float)GlobalInGameData._pRankEnemiesKilled / GlobalInGameData._pRankEnemiesToKill;
             }
             // Same interpolation as the brief screen. Example: currentx 2 and 3 of 4 kills gives
             // 0.259 + 0.090 * 0.75 = 0.3265.

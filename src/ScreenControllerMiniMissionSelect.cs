@@ -14,7 +14,7 @@ public class ScreenControllerMiniMissionSelect : ScreenController
     /// <summary>
     /// One image per rank, 1 to 9; the rank is clamped to that range before any of them is shown.
     /// </summary>
-    public GUIEd_Object[] _rankImagesCurrentEd = new GUIEd_Object[9];
+    public GUIEd_Object[] _rankImagesCurrentEd = new GUIEd_Object[GlobalDefines.GameDefines._cRankMax];
 
     public BonusMissionElement[] _bonusMissionBtns = new BonusMissionElement[5];
 
@@ -23,7 +23,7 @@ public class ScreenControllerMiniMissionSelect : ScreenController
     private GUIObject _comingSoonBonus4;
     private GUIObject _comingSoonBonus5;
 
-    private GUIObject[] _rankImagesCurrent = new GUIObject[9];
+    private GUIObject[] _rankImagesCurrent = new GUIObject[GlobalDefines.GameDefines._cRankMax];
 
     //-----------------------------------------------------------------
     protected override void OnInitialiseInherited()
@@ -121,9 +121,9 @@ public class ScreenControllerMiniMissionSelect : ScreenController
             {
                 GlobalInGameData._pRankPlayerCurrent = 1;
             }
-            else if (GlobalInGameData._pRankPlayerCurrent > 9)
+            else if (GlobalInGameData._pRankPlayerCurrent > GlobalDefines.GameDefines._cRankMax)
             {
-                GlobalInGameData._pRankPlayerCurrent = 9;
+                GlobalInGameData._pRankPlayerCurrent = GlobalDefines.GameDefines._cRankMax;
             }
             // Rank 1 maps to entry 0, so the text table needs at least 9 entries.
             _currentRankLbl.guiText = GlobalDefines.GameDefines._cRankTextIdNames[GlobalInGameData._pRankPlayerCurrent - 1];

@@ -162,7 +162,7 @@ public class ScreenControllerMissionSelect : ScreenController
         while (!planetUnlocked)
         {
             _currentPlanetIndex++;
-            if (_currentPlanetIndex >= 4)
+            if (_currentPlanetIndex >= (int)GlobalDefines.PLANET.NUM_PLANETS)
             {
                 _currentPlanetIndex = 0;
             }
@@ -498,12 +498,12 @@ public class ScreenControllerMissionSelect : ScreenController
         /// <summary>
         /// Indexed by planet; NO_MISSION means the button is hidden for that planet.
         /// </summary>
-        public GlobalDefines.MISSION[] _missionToLaunch = new GlobalDefines.MISSION[4];
+        public GlobalDefines.MISSION[] _missionToLaunch = new GlobalDefines.MISSION[(int)GlobalDefines.PLANET.NUM_PLANETS];
 
         public GUIEd_Object _wholeButton_Ed;                		// Associated with space for the whole mission button, e.g. "Right of Button Group"
         public GUIEd_Object _locked_Ed;                     		// GameObject for the level locked icon, e.g. "Locked Icon"
-        public GUIEd_Object[] _stars_Ed = new GUIEd_Object[3];     // GameObjects for the star ratings projected onto the buttons
-        public GUIEd_Object[] _images_Ed = new GUIEd_Object[4];    	// GameObjects for the images next to each button
+        public GUIEd_Object[] _stars_Ed = new GUIEd_Object[GlobalDefines.GameDefines._cStarsPerLevel];     // GameObjects for the star ratings projected onto the buttons
+        public GUIEd_Object[] _images_Ed = new GUIEd_Object[(int)GlobalDefines.PLANET.NUM_PLANETS];    	// GameObjects for the images next to each button
 
         internal bool _unlocked;
         internal string _buttonGoName;

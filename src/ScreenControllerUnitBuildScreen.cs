@@ -194,14 +194,12 @@ public class ScreenControllerUnitBuildScreen : ScreenController
         {
             _dummyString = SquadPlayer._pInstance._pNumMembers.ToString();
             _dummyString += "/";
-            _dummyString += 5.ToString();
+            _dummyString += GlobalDefines.GameDefines._cPlayerSquadMembersMax.ToString();
 
             _currentMaxUnitsLbl.guiText = _dummyString;
         }
 
-        // The maximum squad size is hard-coded to 5 here and in the label text above. Both places
-        // must change together.
-        if(SquadPlayer._pInstance._pNumMembers == 5)
+        if(SquadPlayer._pInstance._pNumMembers == GlobalDefines.GameDefines._cPlayerSquadMembersMax)
         {
             _currentMaxUnitsLbl_Ed.topLeft = unitsMaxedCol;
             _currentMaxUnitsLbl_Ed.topRight = unitsMaxedCol;
@@ -286,7 +284,7 @@ public class ScreenControllerUnitBuildScreen : ScreenController
 	}
 
     //Minus button pressed on specific unit
-    public void OnMinusBtnPressed(GUIEd_Object btnPressedName)
+    public void OnMinusBtnPressed(GUIEd_Object btnPressed)
     {
         // Presses within 0.1 seconds of a sub-screen change are ignored. This stops the same tap
         // that opened the unit list from also buying or selling. Real time is used so that a
@@ -294,7 +292,7 @@ public class ScreenControllerUnitBuildScreen : ScreenController
         if(Time.realtimeSinceStartup - _screenTransitionTime < 0.1f)
             return;
 		
-        switch (btnPressedName.name)
+        switch (btnPressed.name)
         {
             case ("minusBtn_1"):
                 {
@@ -315,12 +313,12 @@ public class ScreenControllerUnitBuildScreen : ScreenController
     }
 
     //Plus button pressed on specific unit
-    public void OnPlusBtnPressed(GUIEd_Object btnPressedName)
+    public void OnPlusBtnPressed(GUIEd_Object btnPressed)
     {
         if(Time.realtimeSinceStartup - _screenTransitionTime < 0.1f)
             return;
 		
-        switch (btnPressedName.name)
+        switch (btnPressed.name)
         {
             case ("plusBtn_1"):
                 {
@@ -464,8 +462,8 @@ public class ScreenControllerUnitBuildScreen : ScreenController
 	{
 		// The tick buttons stay disabled while the squad is empty, so the player cannot leave the
 		// screen without at least one unit.
-		bool squadIsNotEmpty = false == (SquadPlayer._pInstance._pNumMembers == 0);
-		Color easyColor = (squadIsNotEmpty == true ? Color.white : buttonFadeCol);
+		bool squadIsNotEmpty = SquadPlayer._pInstance._pNumMembers != 0;
+		Color tickColor = (squadIsNotEmpty ? Color.white : buttonFadeCol);
 		
 		for(int i = 0; i < tickButtons.Length; i++)
 		{
@@ -473,7 +471,7 @@ public class ScreenControllerUnitBuildScreen : ScreenController
 			tickButtons[i].parent.isInteractive = squadIsNotEmpty;
 			
 			//fade the buttons if they should not be used
-			tickButtons[i].bottomRight = tickButtons[i].bottomLeft = tickButtons[i].topRight = tickButtons[i].topLeft = easyColor;
+			tickButtons[i].bottomRight = tickButtons[i].bottomLeft = tickButtons[i].topRight = tickButtons[i].topLeft = tickColor;
 			tickButtons[i].PollVertexColors();
 		}
 	}
@@ -726,8 +724,6 @@ public class ScreenControllerUnitBuildScreen : ScreenController
             // BuildUnit charges this inflated value. RefundUnit instead returns the character's
             // fixed sellValue, so buying and then selling can change the player's currency.
             _currentCosts[i] = inflatedCost;
-
-            GlobalDefines.UNIT_POWER_RATING unitStars = GlobalDefines.GameDefines._cCharacterData[(int)charSlotUsage[i]].powerRating;
 
             _numUnitsOfType[i] = SquadPlayer._pInstance.GetNumMembersOfCharacterType(charSlotUsage[i]);
 			
