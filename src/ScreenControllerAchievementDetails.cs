@@ -53,7 +53,7 @@ public class ScreenControllerAchievementDetails : ScreenController
 		FollowLink( "Achievements" );
 	}
 
-	public void SetAchievementDetails( int ShowIcon, string AchievementTitle, string AchievementDescription )
+	public void SetAchievementDetails( int iconIndex, string AchievementTitle, string AchievementDescription )
 	{
 		//first turn of all icons
 		for( int i = 0; i < numAchiIcons; ++i )
@@ -65,8 +65,8 @@ public class ScreenControllerAchievementDetails : ScreenController
 		}
 
 		//switch on the correced icon
-		achi_Icons[ ShowIcon ].gameObject.SetActive( true );
-		// ShowIcon indexes achi_Icons directly; a value outside 0 to Length-1 throws before these
+		achi_Icons[ iconIndex ].gameObject.SetActive( true );
+		// iconIndex indexes achi_Icons directly; a value outside 0 to Length-1 throws before these
 		// labels are set.
 		achievementNameLbl.textid = AchievementTitle;
 		achievementDescriptionLbl.textid = AchievementDescription;

@@ -35,7 +35,7 @@ public class ScreenControllerLegalSplash : ScreenController
     private STATE _stateCurrent;
 
 
-    private const string _cIntroMoveName = "IntroMovie";
+    private const string _cIntroMovieName = "IntroMovie";
     // Use this for initialization
     protected override void OnInitialiseInherited()
     {
@@ -105,7 +105,7 @@ public class ScreenControllerLegalSplash : ScreenController
             case STATE.MOVIE:
                 // Entering MOVIE starts playback here, so UpdateMovie only has to wait for
                 // _pMoviePlaying to go false.
-                PlayMovie(_cIntroMoveName);
+                PlayMovie(_cIntroMovieName);
                 break;
             case STATE.DONE:
                 break;

@@ -34,7 +34,7 @@ public class ScreenControllerLoading : ScreenController
         if (GlobalInGameData._pCurrentMission < GlobalDefines.MISSION.CORUSCANT2_4)
         {
             GlobalDefines.GameDefines._globalDummyValue.setNumber(1.0f);
-            GlobalInGameData._pGameDataFacade.ManageLevelData(true, GameDataFacade.DATA_PARAM.DATA_START_LEVELS, ref GlobalDefines.GameDefines._globalDummyValue, (GlobalDefines.MISSION)(GlobalInGameData._pCurrentMission + 1), GlobalDefines.ALLEGIANCE.USE_DEFAULT);
+            GlobalInGameData._pGameDataFacade.ManageLevelData(true, GameDataFacade.DATA_PARAM.DATA_START_LEVELS, ref GlobalDefines.GameDefines._globalDummyValue, GlobalInGameData._pCurrentMission + 1, GlobalDefines.ALLEGIANCE.USE_DEFAULT);
         }
         // Set before saving so the Continue button on the main menu is enabled from now on.
         GlobalInGameData._pHasPlayedAMission = true;

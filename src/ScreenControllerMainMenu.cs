@@ -120,7 +120,7 @@ public class ScreenControllerMainMenu : ScreenController
         int mis = GlobalInGameData._pContinueMission;
         // Only saved mission numbers 0 to 14 are acted on; any other value leaves the button doing
         // nothing.
-        if (mis >= 0 && mis <= 14)
+        if (mis >= 0 && mis <= (int)GlobalDefines.MISSION.MAIM_MISSION_LAST)
         {
             GlobalDefines.MISSION mission = (GlobalDefines.MISSION)mis;
             if (!GlobalDefines.GameDefines.IsPlanetImplemented(GlobalDefines.GameDefines.GetPlanetTypeFromMissionType(mission)))
@@ -140,8 +140,8 @@ public class ScreenControllerMainMenu : ScreenController
             if (GlobalInGameData._pGameDataFacade != null)
             {
                 // The save slot depends on allegiance: slot 0 for Jedi, slot 1 for everyone else.
-                GameDataFacade.DATA_PARAM param = (GameDataFacade.DATA_PARAM)(ActorAllegiance._pPlayerAllegiance == GlobalDefines.ALLEGIANCE.JEDI ? 0 : 1);
-                GlobalDefines.GameDefines._globalDummyValue.setNumber((float)(int)mission);
+                GameDataFacade.DATA_PARAM param = ActorAllegiance._pPlayerAllegiance == GlobalDefines.ALLEGIANCE.JEDI ? GameDataFacade.DATA_PARAM.PLAYER_JEDI_LAST_LVL_ID : GameDataFacade.DATA_PARAM.PLAYER_SITH_LAST_LVL_ID;
+                GlobalDefines.GameDefines._globalDummyValue.setNumber((int)mission);
                 GlobalInGameData._pGameDataFacade.ManageGameData(true, param, ref GlobalDefines.GameDefines._globalDummyValue);
                 // Saves before following the link, so the chosen mission is stored even if loading
                 // is interrupted.

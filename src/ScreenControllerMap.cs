@@ -143,13 +143,12 @@ public class ScreenControllerMap : ScreenController
                 enemy[i].gameObject.SetActive(false);
                 continue;
             }
-            // Despite the name, true means enemy-owned: only the enemy marker is shown and
-            // positioned.
-            bool friendlyShow = MapSystem._pInstance.buildPoints[i]._pEnemyOwned;
+            // True means enemy-owned: only the enemy marker is shown and positioned.
+            bool enemyOwned = MapSystem._pInstance.buildPoints[i]._pEnemyOwned;
             uvPos = MapSystem._pInstance.GetUVPosition(MapSystem._pInstance.buildPoints[i].transform.position);
-            enemy[i].gameObject.SetActive(friendlyShow);
-            friendly[i].gameObject.SetActive(!friendlyShow);
-            if (friendlyShow)
+            enemy[i].gameObject.SetActive(enemyOwned);
+            friendly[i].gameObject.SetActive(!enemyOwned);
+            if (enemyOwned)
             {
                 enemy[i].yoffset = uvPos.y;
                 enemy[i].xoffset = uvPos.x;

@@ -15,8 +15,8 @@ public class ScriptCoreController : MonoBehaviour
         Debug.Log("ScriptCoreController Created....................");
 
 		// The player squad allows 15 targeters per target and the AI squad 4.
-		SquadPlayer._pInstance._pMaxTargetersPerTarget = 15;
-		SquadAi._pInstance._pMaxTargetersPerTarget = 4;
+		SquadPlayer._pInstance._pMaxTargetersPerTarget = GlobalDefines.GameDefines._cSquadMaxTargetersPlayer;
+		SquadAi._pInstance._pMaxTargetersPerTarget = GlobalDefines.GameDefines._cSquadMaxTargetersAi;
     }
     
     private void Start()
@@ -74,19 +74,17 @@ public class ScriptCoreController : MonoBehaviour
         }
         else if (GlobalInGameData._pGameDataFacade != null)
 		{
-            string allegianceString = ActorAllegiance._pPlayerAllegiance.ToString();
 			string missionAllegianceString = ActorAllegiance._pPlayerAllegiance == GlobalDefines.ALLEGIANCE.JEDI ? "Jedi" : "Sith";
 			string planetNameString = GlobalDefines.GameDefines.GetPlanetNameFromType(GlobalInGameData._pCurrentPlanet);
 			// Mission index 0 gives names from level1Star1Jedi to level1Star3Jedi; the count is
 			// how many star stats are set.
 			string achievementName = "level" + ((int)GlobalInGameData._pCurrentMission + 1) + "Star";
 			int newStars = 0;
-			for (int i = 0; i < 3; ++i)
+			for (int i = 0; i < GlobalDefines.GameDefines._cStarsPerLevel; ++i)
 			{
 				// Get the achievement name
 				string missionStarAchievementString = achievementName + (i + 1) + missionAllegianceString;
-				bool statKnown = AchievementSystem.Instance.stats.GetStatBoolean(missionStarAchievementString);
-				if (statKnown == true)
+				if (AchievementSystem.Instance.stats.GetStatBoolean(missionStarAchievementString))
 				{
 					newStars++;
 				}
@@ -163,11 +161,9 @@ public class ScriptCoreController : MonoBehaviour
                 GlobalInGameData._pGameDataFacade.Save(GlobalDefines.GameDefines._cSaveTarget_MenuData);
 			}
 
-            string complete = "Complete";
-
             Facades<TrackingFacade>.Instance.LogCustomMetric("EndMission");
             Facades<TrackingFacade>.Instance.setMetricData("stars", newStars.ToString());
-            Facades<TrackingFacade>.Instance.LogCustomMetric(complete + finishedPlanet);
+            Facades<TrackingFacade>.Instance.LogCustomMetric("Complete" + finishedPlanet);
 		}
 
         if (!_isLevelRestarting && !GlobalInGameData._pIsMonitoringRank)

@@ -681,14 +681,14 @@ public class TutorialSystem : MonoBehaviour {
 			case STATE.MISSION10_RESCUED5:
 				ShowMessage(_cMission10Rescued5, null);
 
-				float rescueAchTime	= AchievementSystem.Instance.stats.GetStatFloat("PLANET2_RESCUE_TIME");
+				float rescueAchTime	= AchievementSystem.Instance.stats.GetStatFloat(GlobalDefines.GameDefines._cAchiP2RescueBestTime);
 				
 				// The speed flag is set when the fifth rescue happens if the level time is within
 				// the stat limit. For example, a start at 10 s with a limit of 300 means the fifth
 				// rescue must come by 310 s.
 				if (Time.time - GlobalInGameData._pLevelStartTime <= rescueAchTime)
 				{
-					AchievementSystem.Instance.stats.SetStatBoolean("planet2SpeedRescue", true);
+					AchievementSystem.Instance.stats.SetStatBoolean(GlobalDefines.GameDefines._cAchiP2SpeedRescue, true);
 				}
 				break;
 				
@@ -803,7 +803,7 @@ public class TutorialSystem : MonoBehaviour {
 				
 			case STATE.MISSION9_GATE_OPEN:
 				ShowMessage(_cMission9GateOpen, null);
-				AchievementSystem.Instance.stats.SetStatBoolean("planet2Shortcut", true);
+				AchievementSystem.Instance.stats.SetStatBoolean(GlobalDefines.GameDefines._cAchiP2Shortcut, true);
 				break;
 				
 			case STATE.MISSION9_FIND_ME:
@@ -1235,7 +1235,7 @@ public class TutorialSystem : MonoBehaviour {
 				GlobalInGameData._pThisMissionStar1 = true;
 				GlobalInGameData._pThisMissionStar2 = true;
 				
-				float simpleAchTime 	= AchievementSystem.Instance.stats.GetStatFloat("PLANET1_TUTORIAL_STAR_TIME");
+				float simpleAchTime 	= AchievementSystem.Instance.stats.GetStatFloat(GlobalDefines.GameDefines._cObjectiveTutorialBestTime);
 				
 				// Star 3 needs the level time to be at or under the stat limit. Time.time is
 				// scaled time and does not advance while timeScale is 0.
@@ -1252,7 +1252,7 @@ public class TutorialSystem : MonoBehaviour {
 				// only 1 cleartime
 				GlobalInGameData._pThisMissionStar1 = true;
 				
-				float basicAchTime	= AchievementSystem.Instance.stats.GetStatFloat("PLANET1_MISSION2_STAR_TIME");
+				float basicAchTime	= AchievementSystem.Instance.stats.GetStatFloat(GlobalDefines.GameDefines._cObjectiveP1Mission2BestTime);
 				
 				if (Time.time - GlobalInGameData._pLevelStartTime <= basicAchTime)
 				{
@@ -1266,9 +1266,9 @@ public class TutorialSystem : MonoBehaviour {
 				GlobalInGameData._pThisMissionStar1 = true;
 				
 				
-				int numChimes 			= AchievementSystem.Instance.stats.GetStatInteger("PLANET1_MISSION3_STAR_STUD_NUM");
+				int starStudThreshold 			= AchievementSystem.Instance.stats.GetStatInteger(GlobalDefines.GameDefines._cObjectiveP1Mission3StarThreshold);
 				// Star 3 here depends on currency held at the end reaching the stat count.
-				if (GlobalInGameData._pCurrency >= numChimes)
+				if (GlobalInGameData._pCurrency >= starStudThreshold)
 				{
 					GlobalInGameData._pThisMissionStar3 = true;
 				}
@@ -1287,7 +1287,7 @@ public class TutorialSystem : MonoBehaviour {
 				
 				GlobalInGameData._pThisMissionStar1 = true;
 				
-				float starAchTime 	= AchievementSystem.Instance.stats.GetStatFloat("PLANET2_MISSION1_STAR_TIME");
+				float starAchTime 	= AchievementSystem.Instance.stats.GetStatFloat(GlobalDefines.GameDefines._cObjectiveP2Mission1BestTime);
 				
 				if (Time.time - GlobalInGameData._pLevelStartTime <= starAchTime)
 				{
@@ -1295,7 +1295,6 @@ public class TutorialSystem : MonoBehaviour {
 				}
 				
 				
-				float goldenChimesAchTime 	= AchievementSystem.Instance.stats.GetStatFloat("PLANET2_MISSION1_ACHI_TIME");
 				
 				break;
 				
@@ -1311,7 +1310,7 @@ public class TutorialSystem : MonoBehaviour {
 				
 				GlobalInGameData._pThisMissionStar1 = true;
 				
-				float starAchTime2 	= AchievementSystem.Instance.stats.GetStatFloat("PLANET2_DOOR_TIME");
+				float starAchTime2 	= AchievementSystem.Instance.stats.GetStatFloat(GlobalDefines.GameDefines._cAchiP2DoorBestTime);
 				
 				if (Time.time - GlobalInGameData._pLevelStartTime <= starAchTime2)
 				{
