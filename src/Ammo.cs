@@ -14,11 +14,11 @@ public class Ammo: MonoBehaviour
 
 	protected GlobalDefines.AMMO	_ammo = GlobalDefines.AMMO.INVALID_AMMO;
 	/// <summary>
-	/// 9.8989896e+07 is the "unset" marker for both limits; Update treats a limit as active only
+	/// GameDefines._cInvalidFloat is the "unset" marker for both limits; Update treats a limit as active only
 	/// when it is positive and differs from this value.
 	/// </summary>
-	private float					_lifeTime = 9.8989896e+07f;
-	private float					_lifeDisplacementSqrd = 9.8989896e+07f;
+	private float					_lifeTime = GlobalDefines.GameDefines._cInvalidFloat;
+	private float					_lifeDisplacementSqrd = GlobalDefines.GameDefines._cInvalidFloat;
 
 	private int						_idAmmo;
 	private int                     _ownerIdWeaponRanged;
@@ -132,7 +132,7 @@ public class Ammo: MonoBehaviour
 		bool timesUp = false;
 
 		// depreciated, use lifetimedisplacement
-		if (_lifeTime > 0.0f && _lifeTime != 9.8989896e+07f)
+		if (_lifeTime > 0.0f && _lifeTime != GlobalDefines.GameDefines._cInvalidFloat)
 		{
 			_lifeTime -= Time.deltaTime;
 			isMoving = true;
@@ -141,7 +141,7 @@ public class Ammo: MonoBehaviour
 				timesUp = true;
 			}
 		}
-		else if (_lifeDisplacementSqrd > 0.0f && _lifeDisplacementSqrd != 9.8989896e+07f)
+		else if (_lifeDisplacementSqrd > 0.0f && _lifeDisplacementSqrd != GlobalDefines.GameDefines._cInvalidFloat)
 		{
 			isMoving = true;
 			// Distance is compared squared to avoid a square root; Shoot stores the hit distance
@@ -176,8 +176,8 @@ public class Ammo: MonoBehaviour
 
 			// Both limits go back to the marker before freeing so a reused shot starts with no
 			// leftover limit.
-			_lifeDisplacementSqrd = 9.8989896e+07f;
-			_lifeTime = 9.8989896e+07f;
+			_lifeDisplacementSqrd = GlobalDefines.GameDefines._cInvalidFloat;
+			_lifeTime = GlobalDefines.GameDefines._cInvalidFloat;
 
 			// give the status report to the ammo pool
 			AmmoPool._pInstance.FreeAmmo(_ammo, _idAmmo, _ownerIdWeaponRanged);
@@ -232,7 +232,7 @@ public class Ammo: MonoBehaviour
 		_ray.direction = transform.forward;
 
 		// make the mask
-		_mask = 1 << ownerLayer | 1 << 16 | 1 << 19;
+		_mask = 1 << ownerLayer | 1 << GlobalDefines.GameDefines._cLayerTriggers | 1 << GlobalDefines.GameDefines._cLayerUnitClickBox;
 		_mask = ~_mask;
 
 		// check to see if you hit
@@ -242,7 +242,7 @@ public class Ammo: MonoBehaviour
 		if (_hitInfo.collider != null)
 		{
 			// cant hit invisible walls and triggers
-			if(_hitInfo.collider.gameObject.layer == 18 || _hitInfo.collider.gameObject.layer == 9)
+			if(_hitInfo.collider.gameObject.layer == GlobalDefines.GameDefines._cLayerWalls || _hitInfo.collider.gameObject.layer == GlobalDefines.GameDefines._cLayerEnvironment)
 			{
 				// freeAmmo 
 				AmmoPool._pInstance.FreeAmmo(_ammo, _idAmmo, _ownerIdWeaponRanged);
@@ -299,7 +299,7 @@ public class Ammo: MonoBehaviour
 		else
 		{
 			// set the default lifetime
-			_lifeTime = 3.0f;
+			_lifeTime = GlobalDefines.GameDefines._cLaserLifeTime;
 		}
 
 		gameObject.SetActive(true);
@@ -315,7 +315,7 @@ public class Ammo: MonoBehaviour
 		// get the mask so we dont hit crap
 		if (_actorToDamage != null && _actorToDamage._pIsAlive && _actorToDamage._pCharacter != null)
 		{
-			_mask = 1 << _actorToDamage._pCharacter.gameObject.layer | 1 << 16 | 1 << 19;
+			_mask = 1 << _actorToDamage._pCharacter.gameObject.layer | 1 << GlobalDefines.GameDefines._cLayerTriggers | 1 << GlobalDefines.GameDefines._cLayerUnitClickBox;
 			_mask = ~_mask;
 		}
 
@@ -351,8 +351,7 @@ public class Ammo: MonoBehaviour
 
 		// Random yaw spread of up to 10 degrees either way in rank mode, otherwise 20.
 		float cone = GlobalInGameData._pIsMonitoringRank ? 10.0f : _cReflectedAccuracyCone;
-		float rand = Random.Range(-cone, cone);
-		transform.Rotate(Vector3.up, rand);
+		transform.Rotate(Vector3.up, Random.Range(-cone, cone));
 
 		// set the params
 		_initialPos = transform.position;
@@ -410,7 +409,7 @@ public class Ammo: MonoBehaviour
 		else
 		{
 			// set the default lifetime
-			_lifeTime = 3.0f;
+			_lifeTime = GlobalDefines.GameDefines._cLaserLifeTime;
 		}
 	}
 	#endregion

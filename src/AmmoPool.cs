@@ -25,20 +25,19 @@ public class AmmoPool
 	{
 		// Ammo type values from LASER_BLUE up to 8 each get a list here; other values have no
 		// entry, and FindExistingAmmoInstance indexes the dictionary without a check.
-		_ammos = new Dictionary<GlobalDefines.AMMO, List<AmmoData>>(9);
+		_ammos = new Dictionary<GlobalDefines.AMMO, List<AmmoData>>((int)GlobalDefines.AMMO.NUM_AMMOS);
 
 		// create lists for everything
-		for (GlobalDefines.AMMO x = GlobalDefines.AMMO.LASER_BLUE; (int)x < 9; ++x)
+		for (GlobalDefines.AMMO x = GlobalDefines.AMMO.LASER_BLUE; x < GlobalDefines.AMMO.NUM_AMMOS; ++x)
 		{
-			List<AmmoData> toAdd = new List<AmmoData>();
-			_ammos.Add(x, toAdd);
+			_ammos.Add(x, new List<AmmoData>());
 		}
 
 		_ammoPoolObj = new GameObject(_cAmmoHolderObjectName);
 		GameObject.DontDestroyOnLoad(_ammoPoolObj);
 
 		// Builds 25 inactive shots of every type up front so early fire does not load prefabs.
-		for (GlobalDefines.AMMO x = GlobalDefines.AMMO.LASER_BLUE; (int)x < 9; ++x)
+		for (GlobalDefines.AMMO x = GlobalDefines.AMMO.LASER_BLUE; x < GlobalDefines.AMMO.NUM_AMMOS; ++x)
 		{
 			for (int i = 0; i < _cInitialPoolNumber; ++i)
 			{
@@ -243,19 +242,19 @@ public class AmmoPool
 			{
 				continue;
 			}
-			foreach(AmmoData kvi in kvp.Value)
+			foreach(AmmoData ammoData in kvp.Value)
 			{
-				if (kvi == null)
+				if (ammoData == null)
 				{
 					continue;
 				}
-				if (kvi._ammoObj != null)
+				if (ammoData._ammoObj != null)
 				{
-					GameObject.Destroy(kvi._ammoObj);
+					GameObject.Destroy(ammoData._ammoObj);
 				}
 				// ResetAll also drops the object references, so entries cannot be reused after a
 				// clear.
-				kvi.ResetAll();
+				ammoData.ResetAll();
 			}
 			kvp.Value.Clear();
 		}
@@ -268,7 +267,7 @@ public class AmmoPool
 	/// </summary>
 	internal class AmmoData
 	{
-		internal int _currentOwnerIdWeaponRanged = -1;
+		internal int _currentOwnerIdWeaponRanged = GlobalDefines.GameDefines._cInvalidId;
 
 		private bool _inUse = false;
 
@@ -285,7 +284,7 @@ public class AmmoPool
 		internal void ResetAll()
 		{
 			_inUse = false;
-			_currentOwnerIdWeaponRanged = -1;
+			_currentOwnerIdWeaponRanged = GlobalDefines.GameDefines._cInvalidId;
 			_ammoScript = null;
 			_ammoObj = null;
 		}
@@ -304,7 +303,7 @@ public class AmmoPool
 		internal void StopUse()
 		{
 			_inUse = false;
-			_currentOwnerIdWeaponRanged = -1;
+			_currentOwnerIdWeaponRanged = GlobalDefines.GameDefines._cInvalidId;
 
 			if (_ammoObj != null)
 			{
@@ -320,7 +319,7 @@ public class AmmoPool
 		{
 			// In use needs both the flag and an owner id, so starting use with owner id -1 leaves
 			// the entry counted as free.
-			return (_inUse && _currentOwnerIdWeaponRanged != -1);
+			return (_inUse && _currentOwnerIdWeaponRanged != GlobalDefines.GameDefines._cInvalidId);
 		}
 	}
 	#endregion

@@ -102,7 +102,7 @@ public class CharacterMecanimHandler : MonoBehaviour
 		{
 			_controllableTransformDefaultOrientation = controllableTransform.forward;
 		}
-		// This hash is computed but never read in the shown code.
+		// This hash is computed but never read.
 		movementStateNameHash = Animator.StringToHash("Axial Style");
 	}
 	

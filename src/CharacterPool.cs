@@ -45,9 +45,7 @@ public class CharacterPool
 		
 		for( GlobalDefines.CHARACTER i = GlobalDefines.CHARACTER._501ST_CLONE; i < GlobalDefines.CHARACTER.NUM_CHARACTERS; ++i )
 		{
-			List<CharacterData> l = new List<CharacterData>();
-			
-			_characters.Add( i, l );
+			_characters.Add( i, new List<CharacterData>() );
 		}
 		
 		_characterPoolObj = new GameObject( _cCharacterHolderObjectName );
@@ -89,7 +87,7 @@ public class CharacterPool
 	/// </summary>
 	public void GetCharacterOfType( GlobalDefines.CHARACTER type, int ownerIdActor /*needed for multiplayer only*/, ref Character character )
 	{
-		if( (bool) character )
+		if( character )
 			character = null;
 		
 		if( type == GlobalDefines.CHARACTER.INVALID_CHARACTER )
@@ -287,7 +285,7 @@ public class CharacterPool
 		internal void ResetAll()
 		{
 			_inUse = false;
-			_currentOwnerIdActor = -1;
+			_currentOwnerIdActor = GlobalDefines.GameDefines._cInvalidId;
 			_characterScript = null;
 			_characterObj = null;
 		}
@@ -305,7 +303,7 @@ public class CharacterPool
 		internal void StopUse()
 		{
 			_inUse = false;
-			_currentOwnerIdActor = -1;
+			_currentOwnerIdActor = GlobalDefines.GameDefines._cInvalidId;
 			if( _characterObj != null )
 			{
 				_characterObj.SetActive(false);
@@ -315,7 +313,7 @@ public class CharacterPool
 			
 		internal bool IsInUse()
 		{
-			return ( _inUse && ( _currentOwnerIdActor != -1 ) );
+			return ( _inUse && ( _currentOwnerIdActor != GlobalDefines.GameDefines._cInvalidId ) );
 		}
 		
 		private bool 		_inUse = false;
@@ -324,7 +322,7 @@ public class CharacterPool
 		
 		internal GameObject _characterObj = null;
 		
-		internal int 		_currentOwnerIdActor = -1;		// Unique ID for each character so that the is used correctly in multiplayer.
+		internal int 		_currentOwnerIdActor = GlobalDefines.GameDefines._cInvalidId;		// Unique ID for each character so that the is used correctly in multiplayer.
 	}
 
 	#endregion

@@ -62,7 +62,7 @@ public class Pickup : MonoBehaviour
 		_dummyVector = transform.position;
 		// The current position is passed by ref through a reused field, so no Vector3 is built per
 		// frame.
-		int nearest = SquadPlayer._pInstance.GetNearestSquadMember(ref _dummyVector, -1);
+		int nearest = SquadPlayer._pInstance.GetNearestSquadMember(ref _dummyVector, GlobalDefines.GameDefines._cInvalidId);
 		
 		// Valid actor? Get them
 		if (Actor.FindActor(nearest, ref _dummyActor))
@@ -165,21 +165,21 @@ public class Pickup : MonoBehaviour
 		
 
 		// Play pickup sound, either stud1, 2 or 3 
-		string studCoundtToPlay = _stud1Sound;
+		string studSoundToPlay = _stud1Sound;
 		// Random.Range with ints excludes the upper bound, so this picks 1, 2 or 3.
 		switch (UnityEngine.Random.Range(1,4))
 		{
 		case 1:
-			studCoundtToPlay = _stud1Sound;
+			studSoundToPlay = _stud1Sound;
 			break;
 		case 2:
-			studCoundtToPlay = _stud2Sound;
+			studSoundToPlay = _stud2Sound;
 			break;
 		case 3:
-			studCoundtToPlay = _stud3Sound;
+			studSoundToPlay = _stud3Sound;
 			break;
 		}
-		SoundManager.Instance.PlayOneShot3DSound(studCoundtToPlay, transform.position);	
+		SoundManager.Instance.PlayOneShot3DSound(studSoundToPlay, transform.position);	
 	}
 
 	

@@ -62,7 +62,7 @@ public class PrefabPool : MonoBehaviour
 		// starting from where you last found a free index
 		// returns false if none are found, restarts at first index
 		
-		public bool FindNextFreeIndex(Dictionary<int, PooledObjectInfo> pinfo)
+		public bool FindNextFreeIndex(Dictionary<int, PooledObjectInfo> objectPool)
 		{
 			if (_saturatedList)
 			{
@@ -89,7 +89,7 @@ public class PrefabPool : MonoBehaviour
 				}
 				
 				// scan until we find one that is not being used
-				if (pinfo[keyList[lastFreeIndex]].inUse == false)
+				if (objectPool[keyList[lastFreeIndex]].inUse == false)
 				{
 					return (true);	
 				}
@@ -229,10 +229,10 @@ public class PrefabPool : MonoBehaviour
 		// Looks up by name and instance ID; a renamed or non-pooled object throws here.
 		_objectPools[sourceObject.name][sourceObject.GetInstanceID()].inUse = false;
 		
-		GameObject ret = _objectPools[sourceObject.name][sourceObject.GetInstanceID()].objectReference;
+		GameObject pooledObject = _objectPools[sourceObject.name][sourceObject.GetInstanceID()].objectReference;
 		
-		ret.SetActive(false);
-		ret.transform.parent = transform;
+		pooledObject.SetActive(false);
+		pooledObject.transform.parent = transform;
 		
 		PoolInfo pinfo = _poolInfo[sourceObject.name];
 		pinfo.SetFreeKey(sourceObject.GetInstanceID());		
@@ -255,10 +255,8 @@ public class PrefabPool : MonoBehaviour
 				go.name = info.sourcePrefab.name;
 				go.SetActive(false);
 				go.transform.parent = transform;
-				PooledObjectInfo p = new PooledObjectInfo(go);
-				
 				// Instance ID is the key FreeObject uses to find this entry.
-				pool[go.GetInstanceID()] = p;
+				pool[go.GetInstanceID()] = new PooledObjectInfo(go);
 			}
 		}
 		

@@ -20,14 +20,14 @@ internal class SquadMember
 	{
 		get
 		{
-			return (_idActorTarget != -1);
+			return (_idActorTarget != GlobalDefines.GameDefines._cInvalidId);
 		}
 	}
 	
 	internal void Reset()
 	{
-		_idActorMember = -1;
-		_idActorTarget = -1;
+		_idActorMember = GlobalDefines.GameDefines._cInvalidId;
+		_idActorTarget = GlobalDefines.GameDefines._cInvalidId;
 		_targetScore = 0.0f;
 		_targetingStartTime = -1f;
 		_memberActor = null;

@@ -11,7 +11,7 @@ internal class SquadTarget
 	
 	internal void Reset()
 	{
-		_idActor = -1;
+		_idActor = GlobalDefines.GameDefines._cInvalidId;
 		_numTargeters = 0;
 		_targetActor = null;
 	}

@@ -134,7 +134,7 @@ public class WeaponMelee : Weapon
 		{
 			// character group logic
 			if (ActorAllegiance.IsEnemy(_dummyChar._pAllegiance, _ownerCharacter._pAllegiance) || 
-				other.gameObject.layer == 15)
+				other.gameObject.layer == GlobalDefines.GameDefines._cLayerCollateral)
 			{
 				_dummyChar._pOwnerActor.TakeDamage(_pDamage, _pDamageType, other.bounds.center, (_dummyChar._pOwnerActor._pTargetPos - other.bounds.center).normalized);
 
@@ -207,13 +207,13 @@ public class WeaponMelee : Weapon
 		_impactSounds.Clear();
 
 		// go
-		foreach (DeepThought.Neuron test in soundList)
+		foreach (DeepThought.Neuron soundNeuron in soundList)
 		{
-			if (test == null)
+			if (soundNeuron == null)
 			{
 				continue;
 			}
-			_impactSounds.Add(test.getName());
+			_impactSounds.Add(soundNeuron.getName());
 		}
 	}
 
@@ -234,13 +234,13 @@ public class WeaponMelee : Weapon
 		_sheatheSounds.Clear();
 
 		// go
-		foreach (DeepThought.Neuron test in soundList)
+		foreach (DeepThought.Neuron soundNeuron in soundList)
 		{
-			if (test == null)
+			if (soundNeuron == null)
 			{
 				continue;
 			}
-			_sheatheSounds.Add(test.getName());
+			_sheatheSounds.Add(soundNeuron.getName());
 		}
 	}
 
@@ -261,13 +261,13 @@ public class WeaponMelee : Weapon
 		_unsheatheSounds.Clear();
 
 		// go
-		foreach (DeepThought.Neuron test in soundList)
+		foreach (DeepThought.Neuron soundNeuron in soundList)
 		{
-			if (test == null)
+			if (soundNeuron == null)
 			{
 				continue;
 			}
-			_unsheatheSounds.Add(test.getName());
+			_unsheatheSounds.Add(soundNeuron.getName());
 		}
 	}
 
@@ -288,13 +288,13 @@ public class WeaponMelee : Weapon
 		_swingSounds.Clear();
 		
 		// go
-		foreach (DeepThought.Neuron test in soundList)
+		foreach (DeepThought.Neuron soundNeuron in soundList)
 		{
-			if (test == null)
+			if (soundNeuron == null)
 			{
 				continue;
 			}
-			_swingSounds.Add(test.getName());
+			_swingSounds.Add(soundNeuron.getName());
 		}
 	}
 }
