@@ -14,8 +14,8 @@ public abstract class LevelTest : EngineTest
 	{
 		Boot();
 		ActorAllegiance._pPlayerAllegiance = ALLEGIANCE.JEDI;
-		SquadPlayer._pInstance._pMaxTargetersPerTarget = 15;
-		SquadAi._pInstance._pMaxTargetersPerTarget = 4;
+		SquadPlayer._pInstance._pMaxTargetersPerTarget = GameDefines._cSquadMaxTargetersPlayer;
+		SquadAi._pInstance._pMaxTargetersPerTarget = GameDefines._cSquadMaxTargetersAi;
 		SquadPlayer._pInstance.ClearAllMembers(true);
 		SquadAi._pInstance.ClearAllMembers(true);
 		Actor.FreeAllActors();
@@ -89,7 +89,7 @@ public class SquadTests : LevelTest
 		Assert.Equal(grievous.transform.position, rex._pTargetPos);
 
 		Vector3 at = new Vector3(1.5f, 0f, 0f);
-		Assert.Equal(yoda._pIdActor, SquadPlayer._pInstance.GetNearestSquadMember(ref at, -1));
+		Assert.Equal(yoda._pIdActor, SquadPlayer._pInstance.GetNearestSquadMember(ref at, GameDefines._cInvalidId));
 		Assert.Equal(rex._pIdActor, SquadPlayer._pInstance.GetNearestSquadMember(ref at, yoda._pIdActor));
 		Assert.Equal(new CHARACTER[] { CHARACTER.REX, CHARACTER.YODA }, SquadPlayer._pInstance.GetCharacterList());
 		Assert.Equal(1, SquadPlayer._pInstance.GetNumMembersOfCharacterType(CHARACTER.YODA));
